@@ -1,6 +1,7 @@
 using System;
 using AnalyticsPack;
 using UnityEngine;
+using GameCore;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
 

@@ -146,10 +146,10 @@ public class Animal : MonoBehaviour {
 	}
 
 	protected virtual void LoadCloudData() {
-		// The sheet name is the object name without " (Clone)" plus "Abilities", so "Wolf (Clone)"
+		// The sheet name is the object name without "(Clone)" plus "Abilities", so "Wolf(Clone)"
 		// reads "WolfAbilities". Rows are matched to abilities by object name, and rows with no
 		// match are ignored.
-		var cloudData = SpreadsheetReader.ReadSheet<CloudAbilitiesData>(HttpDataLoader.GameManager.balanceSheetId, name.Replace(" (Clone)", string.Empty) + "Abilities");
+		var cloudData = SheetReader.ReadSheet<CloudAbilitiesData>(GameCore.GameManager.balanceSheetId, name.Replace("(Clone)", string.Empty) + "Abilities");
 		if (cloudData != null) {
 			foreach (var cloudAbilityData in cloudData) {
 				Ability ability = abilities.Find(o => o.name.Equals(cloudAbilityData.name));

@@ -1,4 +1,3 @@
-using Pathfinding;
 using UnityEngine;
 
 public class Bot : Animal {
@@ -27,7 +26,7 @@ public class Bot : Animal {
 		if (GetAbility<AllyAbility>()) {
 			var original = GamePrefabs.Instance.mapMark;
 			mapMark = Instantiate(original, transform.position + Vector3.up * 10, original.transform.rotation);
-			mapMark.transform.SetParent(HttpDataLoader.GameManager.Instance.mapMarksContainer);
+			mapMark.transform.SetParent(GameCore.GameManager.Instance.mapMarksContainer);
 			Renderer mapMarkMesh = mapMark.GetComponentInChildren<Renderer>();
 			var mat = mapMarkMesh.material;
 			if (GetAbility<ChildAbility>()) {
@@ -38,7 +37,7 @@ public class Bot : Animal {
 		} else if (GetAbility<BossAbility>()) {
 			var original = GamePrefabs.Instance.mapMark;
 			mapMark = Instantiate(original, transform.position, original.transform.rotation);
-			mapMark.transform.parent = HttpDataLoader.GameManager.Instance.mapMarksContainer;
+			mapMark.transform.parent = GameCore.GameManager.Instance.mapMarksContainer;
 			Renderer mapMarkMesh = mapMark.GetComponentInChildren<Renderer>();
 			var mat = mapMarkMesh.material;
 			mat.color = Color.red;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameCore;
 using UnityEngine.UI;
 
 public class BuyTabScreen : MonoBehaviour

@@ -37,11 +37,13 @@ public class DatastoreExample : MonoBehaviour
 		loadingPanel.SetActive(true);
 		// Unsubscribed in OnDisable, so OnAdsLoad is never called on a disabled screen.
 		PromoDataLoader.AddOnLoadListener(OnAdsLoad);
+		SheetReader.AddOnLoadListener(OnLoad);
 	}
 
 	void OnDisable()
 	{
 		PromoDataLoader.RemoveOnLoadListener(OnAdsLoad);
+		SheetReader.RemoveOnLoadListener(OnLoad);
 	}
 
 	void OnAdsLoad(bool ok)
@@ -57,7 +59,7 @@ public class DatastoreExample : MonoBehaviour
 		// Results for other books are ignored.
 		if(id == bookId)
 		{
-			var results = GoogleDatastore.ReadSheet<DatastoreExample.CharInfo>(bookId, "characters");
+			var results = SheetReader.ReadSheet<DatastoreExample.CharInfo>(bookId, "characters");
 			if(results != null)
 			{
 				// succsess only picks the source message (cloud or file); the rows come from

@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameCore;
 
 /// <summary>
 /// Eats the food in the trigger over several frames, restores health and satiety, and pays coins

@@ -130,6 +130,7 @@ public class GamePrefabs : MonoBehaviour
                 // Stepping back keeps the index valid after RemoveAt.
                 checkIndex--;
             }
+            checkIndex++;
         }
     }
 

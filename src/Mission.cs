@@ -48,6 +48,7 @@ public class Mission : MonoBehaviour
     [NonSerialized]
     private bool initialized;
     private List<Task> savedTasks;
+    private List<int> savedNeededProgress;
     #region mission stuff
     public void Initialize()
     {
@@ -69,6 +70,7 @@ public class Mission : MonoBehaviour
             // Copies the authored tasks before generation replaces them, so Restart and Activate
             // can read the base values.
             savedTasks = new List<Task>(tasks);
+            savedNeededProgress = tasks.ConvertAll(o => o.neededProgress);
             if (resetOnDeath && !generate)
             {
                 Health playerHealth = Player.Instance.GetAbility<Health>();
@@ -113,8 +115,9 @@ public class Mission : MonoBehaviour
             }
             for (int i = 0; i < tasks.Count; i++)
             {
-                // Relies on tasks and savedTasks having the same length and order.
-                tasks[i].neededProgress = savedTasks[i].neededProgress * difficulty;
+                // Scales the authored values, kept apart from the shared Task objects; relies on
+                // tasks and savedTasks having the same length and order.
+                tasks[i].neededProgress = savedNeededProgress[i] * difficulty;
             }
 
             int progress = PlayerPrefs.GetInt("Mission_" + name + "_taskProgress");

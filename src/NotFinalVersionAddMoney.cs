@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 public class NotFinalVersionAddMoney : MonoBehaviour {
     public void AddMoney(int count)
     {
-        Game.GameManager.Instance.Reward(count);
+        GameCore.GameManager.Instance.AddMoney(count);
     }
 
     public void ClearPlayerPrefs()

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MaterialPack;
 using UnityEngine.EventSystems;
 
 /// <summary>

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AnalyticsPack;
-using MaterialPack;
 using UnityEngine;
+using GameCore;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using GameCore;
-using GameSystems;
 using GameManager = GameCore.GameManager;
 
 [System.Serializable]
