@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// Skins: gives the animal's renderers the selected material.
+/// </summary>
+public class CustomizeMaterialAbility : CustomizeAbillity
+{
+	public Material[] materials;
+	public Renderer[] renderers;
+
+	public override void AbilityAwake()
+	{
+		base.AbilityAwake();
+		totalObjects = materials.Length;
+	}
+
+	protected override void Set()
+	{
+		foreach (Renderer render in renderers)
+		{
+			render.material = materials[selected];
+		}
+	}
+
+	/// <summary>
+	/// Re-applies the selected material (AgeAbility calls it after changing the age).
+	/// </summary>
+	public void SetPubl()
+	{
+		Set();
+	}
+}
