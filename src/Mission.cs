@@ -240,6 +240,7 @@ public class Mission : MonoBehaviour
                 PlayerPrefs.SetInt("Mission_" + name + "_currentTask", 0);
                 PlayerPrefs.SetInt("Mission_" + name + "_taskProgress", 0);
                 MissionManager.Instance.NextMission();
+                return;
             }
             else if (useFlashTasks)
             {
@@ -262,7 +263,7 @@ public class Mission : MonoBehaviour
 
 
         // Generated missions skip this, because Generate already moved the index forward.
-        if (currentTask >= 0 && currentTask < tasks.Count && !generate)
+        if (currentTask >= 0 && currentTask < tasks.Count - 1 && !generate)
         {
             currentTask++;
             CurrentTask = tasks[currentTask];

@@ -177,6 +177,8 @@ public class MissionManager : MonoBehaviour
 
         currentMission.Initialize();
 
+        currentMission.Activate();
+
         GameEvents.OnWinLevel += currentMission.CompleteCurrentTask;
 
         PlayerPrefs.SetInt("currentLevel", currentLevel);
