@@ -25,7 +25,7 @@ public class DatastoreExample : MonoBehaviour
 	private bool adsLoaded = false;
 	private bool balanceLoaded = false;
 
-	void Start()
+	void Awake()
 	{
 		// Later handlers append with +=, so this line starts the log fresh.
 		charText.text = "Загрузка данных..\n";
