@@ -162,11 +162,12 @@ public class BotManager : MonoBehaviour
                 if (i > respawnSpeed)
                 {
                     i = 0;
-                    // When no point remains, the outer loop rebuilds the list without yielding, so
-                    // it relies on the yields in the removal loop.
                     yield return 0;
                 }
             }
+            // Each round ends on a frame, so with no spawned bot and no point in range the loop
+            // does not freeze the game.
+            yield return 0;
         }
     }
 
