@@ -110,8 +110,12 @@ public class AudioSettings : MonoBehaviour
     {
         if (inited)
         {
-            PlayerPrefs.SetFloat("sound", soundSlider.value);
-            PlayerPrefs.SetFloat("music", musicSlider.value);
+            // A channel switched off keeps its stored level while its slider shows 0: the switch
+            // zeroes the slider after clearing the flag, and either slider's change calls this.
+            if (soundSlider.value != 0 || PlayerPrefs.GetInt("soundOnOff", 1) == 1)
+                PlayerPrefs.SetFloat("sound", soundSlider.value);
+            if (musicSlider.value != 0 || PlayerPrefs.GetInt("musicOnOff", 1) == 1)
+                PlayerPrefs.SetFloat("music", musicSlider.value);
             musicSource.volume = musicSlider.value;
 
             imageSoundButton.sprite = (soundSlider.value == 0) ? soundDisabled : soundEnabled;
