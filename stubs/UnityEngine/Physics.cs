@@ -177,10 +177,12 @@ namespace UnityEngine
 			collisionPairs = nowCollisions;
 		}
 
-		// A destroyed or deactivated collider sends no exit.
+		// A destroyed or deactivated collider sends no exit, nor one moved under the other's rigidbody
+		// (its shape is taken into that body, which drops the pair without a message).
 		static bool Alive((Collider, Collider) pair)
 		{
-			return pair.Item1 && pair.Item2 && pair.Item1.gameObject.activeInHierarchy && pair.Item2.gameObject.activeInHierarchy;
+			return pair.Item1 && pair.Item2 && pair.Item1.gameObject.activeInHierarchy && pair.Item2.gameObject.activeInHierarchy
+				&& (pair.Item1.attachedRigidbody == null || pair.Item1.attachedRigidbody != pair.Item2.attachedRigidbody);
 		}
 
 		static void SendBoth((Collider a, Collider b) pair, string message, bool collision)
