@@ -394,6 +394,9 @@ public class GroupTests : GameTest
 		Assert.Equal(115, Assert.Single(manager.bots).transform.position.z);
 		Assert.Equal(manager.bots[0].spawnPoint, Assert.Single(manager.spawnedTransforms));
 		Assert.Single(Object.FindObjectsOfType<Bot>(), b => b.name == "Boar(Clone)");
+		player.transform.position = new Vector3(0, 0, 1000);
+		Host.Run(0.5f);
+		Assert.Empty(manager.spawnedTransforms);
 		Assert.Empty(Host.errors);
 	}
 
