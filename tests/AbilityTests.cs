@@ -4,7 +4,6 @@ using GameCore;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using G = GameScene;
 
 public class AbilityTests : GameTest
 {
@@ -14,28 +13,28 @@ public class AbilityTests : GameTest
 		Player p = null;
 		Load(() =>
 		{
-			var c = G.Object("Canvas").transform;
-			G.Ground();
-			G.GameManager(c);
-			G.UIController(c);
-			p = G.Player(c);
+			var c = GameScene.Object("Canvas").transform;
+			GameScene.Ground();
+			GameScene.GameManager(c);
+			GameScene.UIController(c);
+			p = GameScene.Player(c);
 			add?.Invoke(p, c);
 		});
 		return p;
 	}
 
 	// An active ability of the player with its button calling Act.
-	static T Btn<T>(Player p, Transform c) where T : ActiveAbility
+	static T AbilityWithButton<T>(Player p, Transform c) where T : ActiveAbility
 	{
-		var a = G.Ability<T>(p);
-		a.button = G.Button(typeof(T).Name, c);
+		var a = GameScene.Ability<T>(p);
+		a.button = GameScene.Button(typeof(T).Name, c);
 		a.button.onClick.AddListener(a.Act);
 		return a;
 	}
 
 	static Food Meat(Vector3 at, string tag = "food", float size = 1)
 	{
-		var f = G.FoodPrefab();
+		var f = GameScene.FoodPrefab();
 		f.tag = tag;
 		f.GetComponentInChildren<Renderer>().size *= size;
 		return UnityEngine.Object.Instantiate(f, at, Quaternion.identity);
@@ -43,15 +42,15 @@ public class AbilityTests : GameTest
 
 	static void Water(Vector3 at)
 	{
-		var w = G.Object("Water", null, at);
+		var w = GameScene.Object("Water", null, at);
 		w.layer = 4;
-		G.Box(w, new Vector3(20, 2, 20), true);
+		GameScene.Box(w, new Vector3(20, 2, 20), true);
 	}
 
 	[Fact]
 	public void AbilitiesFollowActivatorsAndDeactivatorsWithTheirButtons()
 	{
-		var p = Scene((p, c) => { Btn<JumpAbility>(p, c); G.Stat<Endurance>(p); });
+		var p = Scene((p, c) => { AbilityWithButton<JumpAbility>(p, c); GameScene.Stat<Endurance>(p); });
 		var jump = p.GetAbility<JumpAbility>();
 		var eat = p.GetAbility<EatAbility>();
 		Assert.True(jump.active && jump.gameObject.activeSelf && jump.button.gameObject.activeSelf);
@@ -61,7 +60,7 @@ public class AbilityTests : GameTest
 		Assert.False(jump.active || jump.gameObject.activeSelf || jump.button.gameObject.activeSelf || jump.button.interactable);
 		jump.RemoveDeactivator(p);
 		Assert.True(jump.active && jump.button.gameObject.activeSelf && jump.button.interactable);
-		var item = G.Object("Item");
+		var item = GameScene.Object("Item");
 		eat.AddActivator(item);
 		Assert.True(eat.active && eat.button.gameObject.activeSelf);
 		UnityEngine.Object.Destroy(item);
@@ -78,10 +77,10 @@ public class AbilityTests : GameTest
 		Sleepinness z = null;
 		Scene((p, c) =>
 		{
-			s = G.Stat<Satiety>(p, -10);
-			e = G.Stat<Endurance>(p, -10);
+			s = GameScene.Stat<Satiety>(p, -10);
+			e = GameScene.Stat<Endurance>(p, -10);
 			e.type = PassiveAbility.RefreshType.FixedUpdate;
-			z = G.Stat<Sleepinness>(p, -10);
+			z = GameScene.Stat<Sleepinness>(p, -10);
 			z.type = PassiveAbility.RefreshType.TimedDelay;
 			z.refreshTime = 0.5f;
 		});
@@ -112,11 +111,11 @@ public class AbilityTests : GameTest
 			var p = Scene((p, c) =>
 			{
 				p.useCloudData = true;
-				p.mapMark = G.Object("Mark");
-				w = G.Creature<Animal>("Wolf", Vector3.zero);
+				p.mapMark = GameScene.Object("Mark");
+				w = GameScene.Creature<Animal>("Wolf", Vector3.zero);
 				w.useCloudData = true;
 				w.transform.GetChild(0).localScale = Vector3.one * 2;
-				G.Stat<Health>(w);
+				GameScene.Stat<Health>(w);
 				bot = UnityEngine.Object.Instantiate(w, new Vector3(5, 0, 0), Quaternion.identity);
 			});
 			foreach (var a in new Animal[] { p, w, bot })
@@ -206,10 +205,10 @@ public class AbilityTests : GameTest
 		{
 			meat = Meat(new Vector3(0, 0, 1.5f));
 			meat.infinite = true;
-			var b = G.Creature<Animal>("Bear", new Vector3(50, 0, 0));
-			bot = G.Ability<EatAbility>(b);
-			bot.trigger = G.Trigger(b);
-			G.Stat<Health>(b);
+			var b = GameScene.Creature<Animal>("Bear", new Vector3(50, 0, 0));
+			bot = GameScene.Ability<EatAbility>(b);
+			bot.trigger = GameScene.Trigger(b);
+			GameScene.Stat<Health>(b);
 			bait = Meat(new Vector3(50, 0, 1.5f));
 		});
 		var eat = p.GetAbility<EatAbility>();
@@ -235,12 +234,12 @@ public class AbilityTests : GameTest
 		var p = Scene((p, c) =>
 		{
 			var t = p.GetComponentInChildren<PlayerTriggerCollider>();
-			drink = Btn<DrinkAbility>(p, c);
+			drink = AbilityWithButton<DrinkAbility>(p, c);
 			drink.trigger = t;
-			air = G.Ability<RefillAirAbility>(p);
+			air = GameScene.Ability<RefillAirAbility>(p);
 			air.trigger = t;
-			air.waterSpray = G.Add<ParticleSystem>("Spray", p.transform);
-			G.Stat<WaterStat>(p);
+			air.waterSpray = GameScene.Add<ParticleSystem>("Spray", p.transform);
+			GameScene.Stat<WaterStat>(p);
 		});
 		var w = p.GetAbility<WaterStat>();
 		w.Value = 10;
@@ -275,15 +274,15 @@ public class AbilityTests : GameTest
 		var p = Scene((p, c) =>
 		{
 			var t = p.GetComponentInChildren<PlayerTriggerCollider>();
-			attack = Btn<AttackAbility>(p, c);
-			grab = Btn<GrabAbility>(p, c);
+			attack = AbilityWithButton<AttackAbility>(p, c);
+			grab = AbilityWithButton<GrabAbility>(p, c);
 			grab.triggerCollider = t;
-			grab.mouth = G.Object("Mouth", p.transform, new Vector3(0, 0.5f, 1)).transform;
+			grab.mouth = GameScene.Object("Mouth", p.transform, new Vector3(0, 0.5f, 1)).transform;
 			grab.buttonImage = grab.button.GetComponent<Image>();
 			grab.feedSprite = new Sprite();
-			make = Btn<MakeChildAbility>(p, c);
+			make = AbilityWithButton<MakeChildAbility>(p, c);
 			make.triggerCollider = t;
-			make.childsTimerBar = G.Add<StatBar>("ChildsTimer", c);
+			make.childsTimerBar = GameScene.Add<StatBar>("ChildsTimer", c);
 			big = Meat(new Vector3(0, 0, 1.5f), "food", 3);
 		});
 		attack.AddActivator(p);
@@ -306,7 +305,7 @@ public class AbilityTests : GameTest
 		Host.Step();
 		Assert.Null(meat.transform.parent);
 		Assert.True(attack.active);
-		Host.Hold(() => G.Ability<ChildAbility>(G.Creature<Animal>("Cub", new Vector3(2, 0, 1))).transform.parent.tag = "ally");
+		Host.Hold(() => GameScene.Ability<ChildAbility>(GameScene.Creature<Animal>("Cub", new Vector3(2, 0, 1))).transform.parent.tag = "ally");
 		for (int i = 0; i < 3; i++)
 		{
 			Assert.True(make.childsTimerBar.gameObject.activeSelf);
@@ -331,14 +330,14 @@ public class AbilityTests : GameTest
 		btnCd cd = null;
 		var p = Scene((p, c) =>
 		{
-			jump = Btn<JumpAbility>(p, c);
+			jump = AbilityWithButton<JumpAbility>(p, c);
 			jump.perLevelMultiplier = new[] { 1, 1.5f };
-			howl = Btn<HowlAbility>(p, c);
+			howl = AbilityWithButton<HowlAbility>(p, c);
 			howl.disableButtonOnDeactivate = howl.changeInteractableValue = false;
-			cd = G.Add<btnCd>("Cd", howl.button.transform);
+			cd = GameScene.Add<btnCd>("Cd", howl.button.transform);
 			cd.gameObject.AddComponent<Image>();
 			howl.button.onClick.AddListener(() => cd.SetTimer(30));
-			G.Stat<Endurance>(p);
+			GameScene.Stat<Endurance>(p);
 		});
 		var e = p.GetAbility<Endurance>();
 		Host.Step();
@@ -373,15 +372,15 @@ public class AbilityTests : GameTest
 		FlyAbility fly = null;
 		var p = Scene((p, c) =>
 		{
-			fly = G.Ability<FlyAbility>(p);
+			fly = GameScene.Ability<FlyAbility>(p);
 			fly.trigger = p.GetComponentInChildren<PlayerTriggerCollider>();
-			fly.flyButton = G.Object("Fly", c);
-			fly.landButton = G.Object("Land", c);
-			fly.controls = G.Object("Controls", c);
-			G.Ability<FlightSpeedAbility>(p).perLevelStats = new[] { 0.2f, 0.4f };
-			G.Ability<FlightVectorAbility>(p).perLevelStats = new[] { 30f, 60 };
-			G.Ability<FlightDistanceAbility>(p).perLevelStats = new[] { 1f, 2 };
-			G.Ability<FatigueAbility>(p).perLevelStats = new[] { 1f, 3 };
+			fly.flyButton = GameScene.Object("Fly", c);
+			fly.landButton = GameScene.Object("Land", c);
+			fly.controls = GameScene.Object("Controls", c);
+			GameScene.Ability<FlightSpeedAbility>(p).perLevelStats = new[] { 0.2f, 0.4f };
+			GameScene.Ability<FlightVectorAbility>(p).perLevelStats = new[] { 30f, 60 };
+			GameScene.Ability<FlightDistanceAbility>(p).perLevelStats = new[] { 1f, 2 };
+			GameScene.Ability<FatigueAbility>(p).perLevelStats = new[] { 1f, 3 };
 		});
 		var move = p.GetAbility<MoveAbility>();
 		Host.Step();
@@ -426,13 +425,13 @@ public class AbilityTests : GameTest
 		WallMoveAbility wall = null;
 		Load(() =>
 		{
-			G.Ground();
-			G.Box(G.Object("Wall", null, new Vector3(0, 0, 7.5f)), Vector3.one * 10).gameObject.layer = LayerMask.NameToLayer("Ground");
-			p = G.Creature<Player>("Lizard", new Vector3(0, 0, 1.6f));
-			wall = G.Ability<WallMoveAbility>(p);
+			GameScene.Ground();
+			GameScene.Box(GameScene.Object("Wall", null, new Vector3(0, 0, 7.5f)), Vector3.one * 10).gameObject.layer = LayerMask.NameToLayer("Ground");
+			p = GameScene.Creature<Player>("Lizard", new Vector3(0, 0, 1.6f));
+			wall = GameScene.Ability<WallMoveAbility>(p);
 			wall.raycastMask = LayerMask.GetMask("Ground");
-			wall.buttonFall = G.Object("Fall");
-			G.Stat<Endurance>(p);
+			wall.buttonFall = GameScene.Object("Fall");
+			GameScene.Stat<Endurance>(p);
 		});
 		Input.axes["Vertical"] = 1;
 		Host.Run(0.5f);
@@ -456,7 +455,7 @@ public class AbilityTests : GameTest
 	{
 		var p = Scene((p, c) =>
 		{
-			G.Ability<WaterSurfAbility>(p).layerMask = LayerMask.GetMask("Water", "Ground");
+			GameScene.Ability<WaterSurfAbility>(p).layerMask = LayerMask.GetMask("Water", "Ground");
 			Water(new Vector3(0, 0, 30));
 		});
 		var move = p.GetAbility<MoveAbility>();
@@ -478,10 +477,10 @@ public class AbilityTests : GameTest
 		KeepStatsMaxedAbility keep = null;
 		var p = Scene((p, c) =>
 		{
-			G.Stat<Endurance>(p, 10);
-			G.Stat<Sleepinness>(p);
-			G.Stat<WaterStat>(p);
-			keep = G.Ability<KeepStatsMaxedAbility>(p);
+			GameScene.Stat<Endurance>(p, 10);
+			GameScene.Stat<Sleepinness>(p);
+			GameScene.Stat<WaterStat>(p);
+			keep = GameScene.Ability<KeepStatsMaxedAbility>(p);
 			keep.isPlayer = true;
 		});
 		var h = p.GetAbility<Health>();

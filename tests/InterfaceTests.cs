@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-using G = GameScene;
 
 public class InterfaceTests : GameTest
 {
@@ -18,11 +17,11 @@ public class InterfaceTests : GameTest
 	// Each slider's change calls SaveSoundValue; the build moves one before Awake.
 	static AudioSettings Audio() => Scene(() =>
 	{
-		var a = G.Add<AudioSettings>("Audio");
+		var a = GameScene.Add<AudioSettings>("Audio");
 		a.musicSource = a.gameObject.AddComponent<AudioSource>();
-		a.imageSoundButton = G.Add<Image>("Sound"); a.imageMusicButton = G.Add<Image>("Music");
+		a.imageSoundButton = GameScene.Add<Image>("Sound"); a.imageMusicButton = GameScene.Add<Image>("Music");
 		a.soundEnabled = a.musicEnabled = on; a.soundDisabled = a.musicDisabled = off;
-		a.soundSlider = G.Add<Slider>("SoundSlider"); a.musicSlider = G.Add<Slider>("MusicSlider");
+		a.soundSlider = GameScene.Add<Slider>("SoundSlider"); a.musicSlider = GameScene.Add<Slider>("MusicSlider");
 		a.soundSlider.onValueChanged.AddListener(v => a.SaveSoundValue());
 		a.musicSlider.onValueChanged.AddListener(v => a.SaveSoundValue());
 		a.soundSlider.value = 0.3f;
@@ -66,11 +65,11 @@ public class InterfaceTests : GameTest
 
 	static Bar MakeBar(Bar.Type type) => Scene(() =>
 	{
-		var bar = G.Add<Bar>("Bar");
+		var bar = GameScene.Add<Bar>("Bar");
 		bar.type = type; bar.total = 5; bar.availableSprite = on; bar.unavailableSprite = off;
-		bar.startBarTile = G.Add<Image>("Tile", G.Object("Tiles").transform);
-		G.Add<Image>("On", bar.startBarTile.transform);
-		bar.onTiles = G.Add<Image>("OnTiles");
+		bar.startBarTile = GameScene.Add<Image>("Tile", GameScene.Object("Tiles").transform);
+		GameScene.Add<Image>("On", bar.startBarTile.transform);
+		bar.onTiles = GameScene.Add<Image>("OnTiles");
 		bar.onTiles.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(200, 20);
 		return bar;
 	});
@@ -92,7 +91,7 @@ public class InterfaceTests : GameTest
 	[Fact]
 	public void CooldownBlocksTheButtonAndFillsDown()
 	{
-		var cd = Scene(() => G.Add<btnCd>("Cooldown", G.Button("JumpButton", null).transform));
+		var cd = Scene(() => GameScene.Add<btnCd>("Cooldown", GameScene.Button("JumpButton", null).transform));
 		cd.CD_multiplier = 0.5f;
 		var image = cd.gameObject.AddComponent<Image>();
 		image.enabled = false;
@@ -110,9 +109,9 @@ public class InterfaceTests : GameTest
 	[Fact]
 	public void PanelSlidesOutAndBackIgnoringClicksMidway()
 	{
-		var p = Scene(() => G.Add<ShowHidePanel>("Panel", null, new Vector3(10, 0, 0)));
+		var p = Scene(() => GameScene.Add<ShowHidePanel>("Panel", null, new Vector3(10, 0, 0)));
 		p.openDirection = Vector2.up;
-		p.openButton = G.Object("Open"); p.closeButton = G.Object("Close");
+		p.openButton = GameScene.Object("Open"); p.closeButton = GameScene.Object("Close");
 		Host.Step();
 		p.ShowHide();
 		Host.Run(0.5f);
@@ -131,7 +130,7 @@ public class InterfaceTests : GameTest
 	[Fact]
 	public void ControlsPanelGivesTheDragOverScreenHeight()
 	{
-		var c = Scene(() => G.Add<ControlsPanel>("Controls"));
+		var c = Scene(() => GameScene.Add<ControlsPanel>("Controls"));
 		Screen.height = 540;
 		c.PointerDown(new PointerEventData { position = new Vector2(100, 100) });
 		c.Drag(new PointerEventData { position = new Vector2(127, 100) });
@@ -149,9 +148,9 @@ public class InterfaceTests : GameTest
 	{
 		var cam = Scene(() =>
 		{
-			var map = G.Add<PinchZoom>("Map");
+			var map = GameScene.Add<PinchZoom>("Map");
 			map.gameObject.AddComponent<RectTransform>();
-			map.mapCamera = G.Add<Camera>("MapCamera");
+			map.mapCamera = GameScene.Add<Camera>("MapCamera");
 			map.mapCamera.orthographicSize = 20;
 			return map.mapCamera;
 		});
@@ -178,9 +177,9 @@ public class InterfaceTests : GameTest
 	{
 		var player = Scene(() =>
 		{
-			var wolf = G.Object("Player").transform;
-			G.Add<CameraRig>("Camera", wolf, new Vector3(0, 3, -5)).transform.localEulerAngles = new Vector3(20, 0, 0);
-			G.Add<CameraRig>("UpCamera", wolf).transform.localEulerAngles = new Vector3(-10, 0, 0);
+			var wolf = GameScene.Object("Player").transform;
+			GameScene.Add<CameraRig>("Camera", wolf, new Vector3(0, 3, -5)).transform.localEulerAngles = new Vector3(20, 0, 0);
+			GameScene.Add<CameraRig>("UpCamera", wolf).transform.localEulerAngles = new Vector3(-10, 0, 0);
 			return wolf;
 		});
 		CameraRig rig = Object.FindObjectsOfType<CameraRig>()[0], up = Object.FindObjectsOfType<CameraRig>()[1];
@@ -200,16 +199,16 @@ public class InterfaceTests : GameTest
 	[Fact]
 	public void SmoothFollowDampsTowardsTheTargetAndStopsShortOfAWall()
 	{
-		var f = Scene(() => G.Add<SmoothFollow>("Camera", null, new Vector3(0, 2, 0)));
-		f.wallClipStartPos = G.Object("Head", null, new Vector3(0, 2, 0)).transform;
-		f.target = G.Object("Target", null, new Vector3(0, 2, -10)).transform;
+		var f = Scene(() => GameScene.Add<SmoothFollow>("Camera", null, new Vector3(0, 2, 0)));
+		f.wallClipStartPos = GameScene.Object("Head", null, new Vector3(0, 2, 0)).transform;
+		f.target = GameScene.Object("Target", null, new Vector3(0, 2, -10)).transform;
 		f.positionDamping = 5;
 		f.wallClipMask = LayerMask.GetMask("Ground");
 		Host.Step();
 		Near(new Vector3(0, 2, -1), f.transform.position);
-		var wall = G.Object("Wall", null, new Vector3(0, 2, -5));
+		var wall = GameScene.Object("Wall", null, new Vector3(0, 2, -5));
 		wall.layer = LayerMask.NameToLayer("Ground");
-		G.Box(wall, new Vector3(4, 4, 1));
+		GameScene.Box(wall, new Vector3(4, 4, 1));
 		f.useWallClip = true;
 		Host.Run(3);
 		Near(new Vector3(0, 2, -2.7f), f.transform.position);
@@ -218,11 +217,11 @@ public class InterfaceTests : GameTest
 	[Fact]
 	public void SkyboxBlendsFarPlaneAndFogByDepthBetweenMarkers()
 	{
-		var sky = Scene(() => G.Add<SkyboxManager>("Sky"));
-		var cam = G.Add<Camera>("Camera", null, new Vector3(0, -10, 0));
+		var sky = Scene(() => GameScene.Add<SkyboxManager>("Sky"));
+		var cam = GameScene.Add<Camera>("Camera", null, new Vector3(0, -10, 0));
 		cam.tag = "MainCamera";
-		sky.up = G.Object("Up").transform;
-		sky.down = G.Object("Down", null, new Vector3(0, -20, 0)).transform;
+		sky.up = GameScene.Object("Up").transform;
+		sky.down = GameScene.Object("Down", null, new Vector3(0, -20, 0)).transform;
 		sky.fogSurface = Color.white;
 		float[] Fog() => new[] { RenderSettings.skybox.GetFloat("_Blend"), cam.farClipPlane, RenderSettings.fogStartDistance, RenderSettings.fogEndDistance, RenderSettings.fogColor.g };
 		Host.Step();
@@ -240,16 +239,16 @@ public class InterfaceTests : GameTest
 	{
 		var age = Scene(() =>
 		{
-			var wolf = G.Creature<Player>("Wolf", Vector3.zero);
-			G.Ability<MoveAbility>(wolf);
-			G.Ability<CustomizeMaterialAbility>(wolf);
+			var wolf = GameScene.Creature<Player>("Wolf", Vector3.zero);
+			GameScene.Ability<MoveAbility>(wolf);
+			GameScene.Ability<CustomizeMaterialAbility>(wolf);
 			var big = ScriptableObject.CreateInstance<Age>();
 			big.scale = 1.5f;
-			var ages = G.Ability<AgeAbility>(wolf);
+			var ages = GameScene.Ability<AgeAbility>(wolf);
 			ages.ages = new List<Age> { ScriptableObject.CreateInstance<Age>(), big };
-			var rig = G.Add<CameraRigAgeScaler>("CameraRig");
+			var rig = GameScene.Add<CameraRigAgeScaler>("CameraRig");
 			rig.ageAbility = ages;
-			rig.objectToScale = G.Object("Pivot", rig.transform).transform;
+			rig.objectToScale = GameScene.Object("Pivot", rig.transform).transform;
 			return ages;
 		});
 		Host.Step();
@@ -262,7 +261,7 @@ public class InterfaceTests : GameTest
 	public void SlowFramesRaiseTheSavedPerformanceGrade()
 	{
 		Host.frameTime = 0.05f;
-		var checker = Scene(() => G.Add<PerfomanceChecker>("Checker", G.Object("Managers").transform));
+		var checker = Scene(() => GameScene.Add<PerfomanceChecker>("Checker", GameScene.Object("Managers").transform));
 		Host.Run(12);
 		Assert.Null(checker.transform.parent);
 		Assert.Equal(0.02f, Time.fixedDeltaTime);
@@ -276,7 +275,7 @@ public class InterfaceTests : GameTest
 	public void AdsTimerResetsAfter150SecondsAnd10SecondsAfterDamage()
 	{
 		Host.frameTime = 1;
-		Load(() => { G.Build(); G.Add<AdsControl>("Ads"); });
+		Load(() => { GameScene.Build(); GameScene.Add<AdsControl>("Ads"); });
 		Host.Run(145);
 		Player.Instance.GetAbility<Health>().ApplyDamage(1, false, false);
 		Host.Run(10);
@@ -289,7 +288,7 @@ public class InterfaceTests : GameTest
 	public void SceneSwaperLoadsTheNextSceneAndWrapsToTheFirst()
 	{
 		SceneSwaper swaper = null;
-		foreach (int i in new[] { 0, 1, 2 }) Host.RegisterScene(i, () => swaper = G.Add<SceneSwaper>("Swaper" + i));
+		foreach (int i in new[] { 0, 1, 2 }) Host.RegisterScene(i, () => swaper = GameScene.Add<SceneSwaper>("Swaper" + i));
 		SceneManager.LoadScene(1);
 		swaper.NextScene();
 		Assert.Equal("Swaper2", swaper.name);
@@ -300,9 +299,9 @@ public class InterfaceTests : GameTest
 	[Fact]
 	public void SettingsManagerIsFoundOrCreated()
 	{
-		var placed = Scene(() => G.Add<SettingsManager>("Settings"));
+		var placed = Scene(() => GameScene.Add<SettingsManager>("Settings"));
 		Assert.Same(placed, SettingsManager.Instance);
-		Load(() => G.Object("Empty"));
+		Load(() => GameScene.Object("Empty"));
 		Assert.Equal("SettingsManager", SettingsManager.Instance.name);
 		Assert.Same(Object.FindObjectOfType<SettingsManager>(), SettingsManager.Instance);
 	}
@@ -310,13 +309,13 @@ public class InterfaceTests : GameTest
 	// A model with hips and spine; the ragdoll prefab has a body on each bone.
 	static RagdollLoader Ragdoll() => Scene(() =>
 	{
-		var model = G.Object("Model", G.Object("Wolf", null, new Vector3(5, 0, 0)).transform);
-		G.Object("Spine", G.Object("Hips", model.transform, new Vector3(0, 1, 0)).transform, new Vector3(0, 0, 1));
+		var model = GameScene.Object("Model", GameScene.Object("Wolf", null, new Vector3(5, 0, 0)).transform);
+		GameScene.Object("Spine", GameScene.Object("Hips", model.transform, new Vector3(0, 1, 0)).transform, new Vector3(0, 0, 1));
 		var loader = model.AddComponent<RagdollLoader>();
 		loader.ragdoll = Host.Prefab("Ragdoll");
-		var hips = G.Object("Hips", loader.ragdoll.transform);
+		var hips = GameScene.Object("Hips", loader.ragdoll.transform);
 		hips.AddComponent<Rigidbody>();
-		G.Object("Spine", hips.transform).AddComponent<Rigidbody>();
+		GameScene.Object("Spine", hips.transform).AddComponent<Rigidbody>();
 		return loader;
 	});
 
@@ -350,12 +349,12 @@ public class InterfaceTests : GameTest
 	[Fact]
 	public void PseudoPhysicsPutsAnObjectOnTheGroundAsATrigger()
 	{
-		var helper = Scene(() => { G.Ground(); return G.Add<PseudoPhysicsHelper>("Helper"); });
+		var helper = Scene(() => { GameScene.Ground(); return GameScene.Add<PseudoPhysicsHelper>("Helper"); });
 		helper.ground = LayerMask.GetMask("Ground");
-		var tree = G.Object("Tree", null, new Vector3(3, 2, 4));
-		var cloud = G.Object("Cloud", null, new Vector3(0, 60, 0));
-		var box = G.Box(tree, Vector3.one);
-		G.Box(cloud, Vector3.one);
+		var tree = GameScene.Object("Tree", null, new Vector3(3, 2, 4));
+		var cloud = GameScene.Object("Cloud", null, new Vector3(0, 60, 0));
+		var box = GameScene.Box(tree, Vector3.one);
+		GameScene.Box(cloud, Vector3.one);
 		var body = tree.AddComponent<Rigidbody>();
 		helper.PutOnTheGround(tree);
 		helper.PutOnTheGround(cloud);
@@ -370,7 +369,7 @@ public class InterfaceTests : GameTest
 		var mats = new[] { new Material(), new Material() };
 		var tree = Scene(() =>
 		{
-			var texture = G.Object("Tree").AddComponent<MeshRenderer>().gameObject.AddComponent<RandomTexture>();
+			var texture = GameScene.Object("Tree").AddComponent<MeshRenderer>().gameObject.AddComponent<RandomTexture>();
 			texture.materials = mats;
 			return texture;
 		});
@@ -380,8 +379,8 @@ public class InterfaceTests : GameTest
 	[Fact]
 	public void TransformAndQuaternionExtensionsMoveCopyAndTurn()
 	{
-		var a = G.Object("A").transform;
-		var b = G.Object("B", null, new Vector3(10, 0, 0)).transform;
+		var a = GameScene.Object("A").transform;
+		var b = GameScene.Object("B", null, new Vector3(10, 0, 0)).transform;
 		b.eulerAngles = new Vector3(0, 90, 0);
 		b.localScale = Vector3.one * 2;
 		a.Lerp(b, 0.5f);
@@ -391,7 +390,7 @@ public class InterfaceTests : GameTest
 		Assert.Same(b, a.parent);
 		Near(b.forward, a.forward);
 		Near(Vector3.one * 2, a.lossyScale);
-		var settings = G.Add<SettingsManager>("Settings");
+		var settings = GameScene.Add<SettingsManager>("Settings");
 		settings.sensitivity = 0.8f;
 		a.gameObject.CopyComponent(settings, b.gameObject);
 		Assert.Equal(0.8f, b.GetComponent<SettingsManager>().sensitivity);
@@ -405,10 +404,10 @@ public class InterfaceTests : GameTest
 	{
 		var health = Scene(() =>
 		{
-			var wolf = G.Creature<Player>("Wolf", Vector3.zero);
-			G.Ability<MoveAbility>(wolf);
-			G.Add<BuyableAbility>("BuyHealth").abilityTypeName = "Health";
-			return G.Stat<Health>(wolf);
+			var wolf = GameScene.Creature<Player>("Wolf", Vector3.zero);
+			GameScene.Ability<MoveAbility>(wolf);
+			GameScene.Add<BuyableAbility>("BuyHealth").abilityTypeName = "Health";
+			return GameScene.Stat<Health>(wolf);
 		});
 		Assert.Same(health, Object.FindObjectOfType<BuyableAbility>().ability);
 	}

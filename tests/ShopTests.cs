@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using GM = GameCore.GameManager;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -131,7 +130,7 @@ public class ShopTests : GameTest, System.IDisposable
 	void LoadShop(int money = 0)
 	{
 		Load(BuildShop);
-		if (money > 0) GM.Instance.AddMoney(money);
+		if (money > 0) GameCore.GameManager.Instance.AddMoney(money);
 		Host.Step(2);
 	}
 
@@ -145,7 +144,7 @@ public class ShopTests : GameTest, System.IDisposable
 	{
 		PlayerPrefs.SetInt("money", 70);
 		LoadShop();
-		var gm = GM.Instance;
+		var gm = GameCore.GameManager.Instance;
 		Assert.Equal("70", gm.moneyText.text);
 		Assert.False(gm.Buy(71));
 		Assert.Equal(70, gm.Money);
@@ -178,16 +177,16 @@ public class ShopTests : GameTest, System.IDisposable
 		slots[1].Select();
 		Assert.Equal(0, skins.selectedSkin);
 		Assert.Equal("Grey", Skin(Player.Instance).sharedMaterial.name);
-		GM.Instance.AddMoney(150);
+		GameCore.GameManager.Instance.AddMoney(150);
 		slots[1].Select();
-		Assert.Equal(50, GM.Instance.Money);
+		Assert.Equal(50, GameCore.GameManager.Instance.Money);
 		Assert.Equal("Black", Skin(Player.Instance).sharedMaterial.name);
 		Assert.False(slots[1].priceText.gameObject.activeSelf);
 		Assert.Equal(new[] { "Select", "Selected", "Select" }, slots.Select(s => s.stateText.text));
 		Assert.All(ages.ageShopItems, a => Assert.Equal("Black", Skin(a.mannequin).sharedMaterial.name));
 		Click(slots[0], "Select");
 		Assert.Equal("Grey", Skin(Player.Instance).sharedMaterial.name);
-		Assert.Equal(50, GM.Instance.Money);
+		Assert.Equal(50, GameCore.GameManager.Instance.Money);
 		Assert.Empty(Host.errors);
 	}
 
@@ -217,10 +216,10 @@ public class ShopTests : GameTest, System.IDisposable
 		Assert.Equal("50", ages.priceText.text);
 		Click(ages, "Buy");
 		Assert.Equal(0, ages.selectedAge);
-		GM.Instance.AddMoney(150);
+		GameCore.GameManager.Instance.AddMoney(150);
 		Click(ages, "Buy");
 		Assert.Equal(1, ages.selectedAge);
-		Assert.Equal(100, GM.Instance.Money);
+		Assert.Equal(100, GameCore.GameManager.Instance.Money);
 		Assert.Equal(new Vector3(2, 2, 2), Player.Instance.transform.localScale);
 		Assert.True(Player.Instance.GetAbility<Satiety>().active);
 		Assert.Equal(new[] { "Age1", "Age2" }, ages.ageShopItems.Select(a => a.ageName.text));
@@ -229,7 +228,7 @@ public class ShopTests : GameTest, System.IDisposable
 		Assert.False(ages.buttonBuy.activeSelf);
 		Click(ages, "Grow");
 		Assert.Equal(0, ages.selectedAge);
-		Assert.Equal(0, GM.Instance.Money);
+		Assert.Equal(0, GameCore.GameManager.Instance.Money);
 		Assert.False(Player.Instance.GetAbility<Satiety>().active);
 		Assert.Equal(1, PlayerPrefs.GetInt("Customizable_AgeAbility_2_bought"));
 		Assert.Empty(Host.errors);
@@ -264,7 +263,7 @@ public class ShopTests : GameTest, System.IDisposable
 		Click(shop, "Tab2");
 		Click(screen, "BuyTab");
 		Assert.True(screen.gameObject.activeSelf);
-		GM.Instance.AddMoney(600);
+		GameCore.GameManager.Instance.AddMoney(600);
 		Click(screen, "BuyTab");
 		Assert.False(screen.gameObject.activeSelf);
 		Assert.True(upgrades.gameObject.activeSelf);
@@ -289,7 +288,7 @@ public class ShopTests : GameTest, System.IDisposable
 		Assert.Equal("40", row.priceText.text);
 		Click(row, "Upgrade");
 		Assert.Equal(0, Fatigue.level);
-		GM.Instance.AddMoney(150);
+		GameCore.GameManager.Instance.AddMoney(150);
 		Click(row, "Upgrade");
 		Assert.Equal(80, Fatigue.currentFatigue);
 		Assert.Equal("60", row.priceText.text);
@@ -299,7 +298,7 @@ public class ShopTests : GameTest, System.IDisposable
 		Assert.False(row.buyButton.activeSelf);
 		row.Upgrade();
 		Assert.Equal(2, Fatigue.level);
-		Assert.Equal(50, GM.Instance.Money);
+		Assert.Equal(50, GameCore.GameManager.Instance.Money);
 		LoadShop();
 		Assert.Equal(60, Fatigue.currentFatigue);
 		Assert.Equal(2, upgrades.upgradableAbilities[0].bar.Fill);
@@ -358,7 +357,7 @@ public class ShopTests : GameTest, System.IDisposable
 		});
 		Host.Step(1);
 		Assert.Equal((7f, 30f), (meat.healthRestore, meat.satietyRestore));
-		Assert.Equal((25, 900), (GM.Instance.standartReward, GM.Instance.paidVersionStartMoney));
+		Assert.Equal((25, 900), (GameCore.GameManager.Instance.standartReward, GameCore.GameManager.Instance.paidVersionStartMoney));
 		Assert.Empty(Host.errors);
 	}
 
@@ -391,14 +390,14 @@ public class ShopTests : GameTest, System.IDisposable
 	{
 		NotFinalVersionAddMoney cheats = null;
 		Load(() => { GameManager(Object("Canvas").transform); cheats = Add<NotFinalVersionAddMoney>("Cheats"); });
-		var manager = GM.Instance;
+		var manager = GameCore.GameManager.Instance;
 		cheats.AddMoney(500);
 		Assert.Equal(500, manager.Money);
 		cheats.ClearPlayerPrefs();
 		Assert.False(PlayerPrefs.HasKey("money"));
 		Assert.False(manager);
 		Host.Step(1);
-		Assert.Equal("0", GM.Instance.moneyText.text);
+		Assert.Equal("0", GameCore.GameManager.Instance.moneyText.text);
 		Assert.Empty(Host.errors);
 	}
 }
