@@ -39,8 +39,6 @@ namespace UnityEngine
 			if (obj) Host.DestroyNow(obj);
 		}
 
-		public static void DontDestroyOnLoad(Object obj) { }
-
 		public static T Instantiate<T>(T original) where T : Object { return Host.Clone(original, null, false, null, null); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return Host.Clone(original, parent, false, null, null); }
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return Host.Clone(original, parent, worldPositionStays, null, null); }
@@ -136,7 +134,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
-		public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
 
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 		public Component GetComponentInChildren(Type type, bool includeInactive = false) { return InChildren(type, includeInactive).FirstOrDefault(); }
@@ -189,12 +186,10 @@ namespace UnityEngine
 		public bool CompareTag(string value) { return gameObject.CompareTag(value); }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
 		public Component GetComponentInChildren(Type type, bool includeInactive = false) { return gameObject.GetComponentInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName) { Host.Send(gameObject, methodName, null); }
 	}
 
 	public class Behaviour : Component
@@ -210,7 +205,6 @@ namespace UnityEngine
 				if (this is MonoBehaviour behaviour) Host.RefreshBehaviour(behaviour);
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledState && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -220,10 +214,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
 		public void StopCoroutine(Coroutine routine) { Host.StopCoroutines(c => c == routine); }
 		public void StopCoroutine(IEnumerator routine) { Host.StopCoroutines(c => c.root == routine); }
-		public void StopAllCoroutines() { Host.StopCoroutines(c => c.owner == this); }
 		public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, time = Time.timeAsDouble + time }); }
-		public void CancelInvoke() { Host.invokes.RemoveAll(i => i.owner == this); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	/// <summary>Unity's serialisation rules: which fields a clone copies, and the values a new component gets.</summary>

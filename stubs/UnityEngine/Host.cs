@@ -449,7 +449,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	public static class Time
 	{
@@ -457,14 +456,11 @@ namespace UnityEngine
 		static float fixedStep = 0.02f;
 		static bool inFixed;
 
-		public static float timeScale = 1;
 		public static int frameCount { get; private set; }
 		internal static double timeAsDouble { get { return inFixed ? fixedClock : clock; } }
 		internal static double fixedTimeAsDouble { get { return fixedClock; } }
 		public static float time { get { return (float)timeAsDouble; } }
-		public static float fixedTime { get { return (float)fixedClock; } }
 		public static float deltaTime { get { return inFixed ? fixedStep : (float)frameStep; } }
-		public static float unscaledDeltaTime { get { return (float)frameStep; } }
 		public static float unscaledTime { get { return (float)clock; } }
 		public static float realtimeSinceStartup { get { return (float)clock; } }
 		public static float timeSinceLevelLoad { get { return (float)(timeAsDouble - levelLoadClock); } }
@@ -493,9 +489,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static int targetFrameRate = -1;
-		public static bool isPlaying { get { return true; } }
 		public static int loadedLevel { get { return SceneManager.GetActiveScene().buildIndex; } }
-		public static void Quit() { }
 	}
 }
 

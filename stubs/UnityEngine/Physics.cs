@@ -76,9 +76,9 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity;
+		public Vector3 velocity;
 		public bool useGravity = true, isKinematic;
-		public float mass = 1, drag;
+		public float mass = 1;
 		public RigidbodyConstraints constraints;
 
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
@@ -125,9 +125,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
-		public const int AllLayers = -1;
 		public static bool queriesHitTriggers = true;
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
 		static HashSet<(Collider, Collider)> triggerPairs = new HashSet<(Collider, Collider)>();
 		static HashSet<(Collider, Collider)> collisionPairs = new HashSet<(Collider, Collider)>();
