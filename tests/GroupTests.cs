@@ -25,6 +25,12 @@ public class GroupTests : GameTest
 	void Scene(TaskType task, Action<Transform> more = null)
 	{
 		PlayerPrefs.SetInt("MissionsMode", 1);
+		assets = Host.Prefab("Assets").transform;
+		var doe = Bot("Doe", Vector3.zero, assets, typeof(AllyAbility)).gameObject;
+		var cub = Bot("Cub", Vector3.zero, assets, typeof(AllyAbility), typeof(ChildAbility)).gameObject;
+		var mark = GameScene.Object("Mark", assets);
+		GameScene.Object("Mesh", mark.transform).AddComponent<MeshRenderer>();
+		var particles = GameScene.Object("Particles", assets);
 		Load(() =>
 		{
 			var canvas = GameScene.Object("Canvas").transform;
@@ -45,13 +51,11 @@ public class GroupTests : GameTest
 			grab.buttonImage = grab.button.GetComponent<Image>();
 			Button<AttackAbility>(canvas);
 			missions = GameScene.MissionManager(GameScene.Mission("Mission", GameScene.Task(task, 3, task.ToString())));
-			assets = Host.Prefab("Assets").transform;
 			prefabs = GameScene.Prefabs();
-			prefabs.allys = new[] { Bot("Doe", Vector3.zero, assets, typeof(AllyAbility)).gameObject };
-			prefabs.childBot = Bot("Cub", Vector3.zero, assets, typeof(AllyAbility), typeof(ChildAbility)).gameObject;
-			prefabs.mapMark = GameScene.Object("Mark", assets);
-			GameScene.Object("Mesh", prefabs.mapMark.transform).AddComponent<MeshRenderer>();
-			prefabs.makeChildParticles = GameScene.Object("Particles", assets);
+			prefabs.allys = new[] { doe };
+			prefabs.childBot = cub;
+			prefabs.mapMark = mark;
+			prefabs.makeChildParticles = particles;
 			more?.Invoke(canvas);
 		});
 	}

@@ -38,11 +38,14 @@ public class ShopTests : GameTest, System.IDisposable
 	ShopController shop; SkinsShop skins; AgesShop ages; AbilitiesShop upgrades; BuyTabScreen screen; PaidTab paid;
 	readonly Age[] ageAssets = new Age[3];
 	readonly Material[] materials = { new Material { name = "Grey" }, new Material { name = "Black" }, new Material { name = "White" } };
+	readonly GameObject camera;
 
 	public ShopTests()
 	{
 		for (int i = 0; i < 3; i++) { ageAssets[i] = ScriptableObject.CreateInstance<Age>(); ageAssets[i].name = "Age" + i; ageAssets[i].scale = 1 + i; }
 		ageAssets[0].abilitiesTypesToDeactivate = new[] { "Satiety" };
+		camera = Host.Prefab("MannequinCamera", typeof(Camera));
+		Object("Anchor", camera.transform, new Vector3(0, 0, 3));
 	}
 
 	static Button Press(string name, Transform parent, UnityEngine.Events.UnityAction call)
@@ -70,8 +73,6 @@ public class ShopTests : GameTest, System.IDisposable
 		skin.renderers = new Renderer[] { player.GetComponentInChildren<MeshRenderer>() };
 		Ability<AgeAbility>(player).ages = ageAssets.ToList();
 		Ability<FatigueAbility>(player).perLevelStats = new float[] { 100, 80, 60 };
-		var camera = Host.Prefab("MannequinCamera", typeof(Camera));
-		Object("Anchor", camera.transform, new Vector3(0, 0, 3));
 		Prefabs().mannequinCamera = camera;
 		var manager = GameManager(canvas);
 		shop = Add<ShopController>("Shop", manager.transform);
@@ -83,7 +84,7 @@ public class ShopTests : GameTest, System.IDisposable
 		slot.priceText = Text("Price", slot.transform); slot.stateText = Text("State", slot.transform);
 		slot.skinName = Text("Name", slot.transform); slot.descriptionText = Text("Description", slot.transform);
 		slot.shop = skins;
-		Press("Select", slot.transform, slot.Select);
+		Button("Select", slot.transform).onClick.AddPersistentListener(slot.Select);
 
 		ages = Add<AgesShop>("Ages", shop.transform);
 		ages.customizeName = "AgeAbility";
@@ -174,11 +175,11 @@ public class ShopTests : GameTest, System.IDisposable
 		Assert.Equal(new[] { "Grey", "Black", "White" }, slots.Select(s => s.skinName.text));
 		Assert.Equal(new[] { false, true, true }, slots.Select(s => s.priceText.gameObject.activeSelf));
 		Assert.Equal("300", slots[2].priceText.text);
-		slots[1].Select();
+		Click(slots[1], "Select");
 		Assert.Equal(0, skins.selectedSkin);
 		Assert.Equal("Grey", Skin(Player.Instance).sharedMaterial.name);
 		GameCore.GameManager.Instance.AddMoney(150);
-		slots[1].Select();
+		Click(slots[1], "Select");
 		Assert.Equal(50, GameCore.GameManager.Instance.Money);
 		Assert.Equal("Black", Skin(Player.Instance).sharedMaterial.name);
 		Assert.False(slots[1].priceText.gameObject.activeSelf);
@@ -194,7 +195,7 @@ public class ShopTests : GameTest, System.IDisposable
 	public void SkinChoiceAndPurchasesAreSavedAndRestored()
 	{
 		LoadShop(100);
-		skins.GetComponentsInChildren<SkinShopItem>()[1].Select();
+		Click(skins.GetComponentsInChildren<SkinShopItem>()[1], "Select");
 		Assert.Equal(1, PlayerPrefs.GetInt("Customizable_CustomizeMaterialAbility_selected"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Customizable_CustomizeMaterialAbility_1_bought"));
 		LoadShop();
@@ -269,11 +270,11 @@ public class ShopTests : GameTest, System.IDisposable
 		Assert.True(upgrades.gameObject.activeSelf);
 		Assert.True(Fatigue.active);
 		Assert.False(paid.lockIcon.activeSelf);
-		skins.GetComponentsInChildren<SkinShopItem>(true)[1].Select();
+		Click(skins.GetComponentsInChildren<SkinShopItem>(true)[1], "Select");
 		Host.Step(1);
 		Assert.False(Fatigue.active);
 		Assert.True(paid.lockIcon.activeSelf);
-		skins.templateSkin.Select();
+		Click(skins.templateSkin, "Select");
 		Host.Step(1);
 		Assert.True(Fatigue.active);
 		Assert.Empty(Host.errors);

@@ -54,7 +54,8 @@ namespace UnityEngine
 			pendingScene = -1;
 		}
 
-		/// <summary>Builds an object that stands for an asset (a prefab): it gets no messages and is not found in the scene.</summary>
+		/// <summary>Builds an object that stands for an asset (a prefab): it gets no messages, is not found in the
+		/// scene and outlives scene loads.</summary>
 		public static GameObject Prefab(string name, params Type[] components)
 		{
 			building++;
@@ -224,15 +225,16 @@ namespace UnityEngine
 		static void BuildScene(int index)
 		{
 			if (!scenes.TryGetValue(index, out var build)) throw new ArgumentException("No scene registered at build index " + index);
-			DestroyAll();
+			DestroyAll(false);
 			SceneManager.activeIndex = index;
 			Time.LevelLoaded();
 			Hold(build);
 		}
 
-		static void DestroyAll()
+		// A scene load keeps the prefabs (assets); a fresh start clears them too.
+		static void DestroyAll(bool prefabs = true)
 		{
-			var roots = objects.Where(o => o.transform.parent == null).ToArray();
+			var roots = objects.Where(o => o.transform.parent == null && (prefabs || !o.isPrefab)).ToArray();
 			foreach (var go in roots) go.destroying = true;
 			foreach (var go in roots) DestroyNow(go);
 		}

@@ -324,11 +324,23 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent
     {
+        [Serializable] class PersistentCall { public Object target; public string methodName; }
+        // The editor's calls are serialized, so a clone keeps them, pointed at the clone's counterpart of
+        // a target inside the cloned hierarchy; listeners added at run time are not.
+        [SerializeField] List<PersistentCall> persistentCalls;
         List<UnityAction> calls;
+        /// <summary>A call set up in the editor (a persistent call): the target is a UnityEngine.Object.</summary>
+        public void AddPersistentListener(UnityAction call) => (persistentCalls ??= new List<PersistentCall>()).Add(new PersistentCall { target = (Object)call.Target, methodName = call.Method.Name });
         public void AddListener(UnityAction call) => (calls ??= new List<UnityAction>()).Add(call);
         public void RemoveListener(UnityAction call) => calls?.Remove(call);
         public void RemoveAllListeners() => calls?.Clear();
-        public void Invoke() { if (calls != null) foreach (var c in calls.ToArray()) c(); }
+        public void Invoke()
+        {
+            if (persistentCalls != null)
+                foreach (var p in persistentCalls.ToArray())
+                    if (p.target) ((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), p.target, p.methodName))();
+            if (calls != null) foreach (var c in calls.ToArray()) c();
+        }
     }
 
     [Serializable]
