@@ -170,9 +170,10 @@ public class Mission : MonoBehaviour
         }
 
         TaskType newType = TaskType.None;
-        // Rerolls until the type is neither None nor a repeat of the previous one; this loops
-        // forever when the pool only holds None or that type.
-        while (newType == TaskType.None || newType == previousTask)
+        TaskType[] pool = (availableTasksToGenerate.Length == 0) ? Array.ConvertAll(MissionManager.Instance.templateTasks, o => o.type) : availableTasksToGenerate;
+        // Rerolls until the type is neither None nor a repeat of the previous one; with no other
+        // type in the pool that type repeats, and a pool of only None loops forever.
+        while (newType == TaskType.None || (newType == previousTask && Array.Exists(pool, o => o != previousTask && o != TaskType.None)))
         {
             if (availableTasksToGenerate.Length == 0)
             {

@@ -135,13 +135,15 @@ public class MissionManager : MonoBehaviour
             if (tasksController)
                 tasksController.Active = false;
 
-            // Starts at 1, so the first task keeps its progress while the rest are cleared.
-            for (int i = 1; i < Mission.Instance.tasks.Count; i++)
+            for (int i = 0; i < Mission.Instance.tasks.Count; i++)
             {
                 Mission.Instance.tasks[i].ResetProgress();
             }
 
             Mission.Instance.currentTask = 0;
+            PlayerPrefs.SetInt("Mission_" + Mission.Instance.name + "_currentTask", 0);
+            PlayerPrefs.SetInt("Mission_" + Mission.Instance.name + "_taskProgress", 0);
+            Mission.Instance.Activate();
 
             PlayerPrefs.SetInt("generateMissions", 0);
 

@@ -88,6 +88,7 @@ public class TasksController : MonoBehaviour
 				{				
 					timerBetweenTasks = 0;
 					currentTaskType = TaskType.None;
+					Mission.CurrentTask = null;
 					UIController.Instance.ClearMissionTexts();					
 				}
 				else // or just updates timer each second
@@ -104,6 +105,6 @@ public class TasksController : MonoBehaviour
 		var mins = (int) (taskStartTime + currentTask.flashTaskTime - Time.time);
 		var minutes = mins/60;
 		UIController.Instance.missionTime.text = minutes <= 0 ? (mins % 60).ToString() 
-										: minutes.ToString() + ":" + (mins % 60).ToString();     
+										: minutes.ToString() + ":" + (mins % 60).ToString("00");     
 	}
 }

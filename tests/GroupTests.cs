@@ -345,6 +345,8 @@ public class GroupTests : GameTest
 		Assert.All(young, y => Assert.Equal(0, y.animal.GetAbility<Health>().Value));
 		Assert.DoesNotContain(Object.FindObjectsOfType<Bot>(), b => b.name == "Doe(Clone)");
 		Assert.False(breed.childsTimerBar.gameObject.activeSelf);
+		Assert.Equal(0, Mission.CurrentTask.progress);
+		Assert.Equal(0, PlayerPrefs.GetInt("Mission_Mission_taskProgress"));
 		Assert.Empty(Host.errors);
 	}
 

@@ -165,6 +165,10 @@ public class MissionTests : GameTest
 		}
 		Assert.Same(tasks[7], Mission.CurrentTask);
 		Assert.Equal(350, Money);
+		var last = Mission.CurrentTask;
+		missions[0].availableTasksToGenerate = new[] { last.type };
+		Assert.True(System.Threading.Tasks.Task.Run(() => Mission.Progress(last.type, last.neededProgress)).Wait(2000));
+		Assert.Equal(last.type, Mission.CurrentTask.type);
 		foreach (var task in tasks)
 		{
 			if (task.type == TaskType.Eat) Assert.Contains(task.neededProgress, new[] { 3, 6 });
@@ -182,10 +186,13 @@ public class MissionTests : GameTest
 		Host.Run(5.5f);
 		Assert.Equal("Find a female", Text);
 		Assert.Equal("1:15", UIController.Instance.missionTime.text);
-		Host.Run(30);
+		Host.Run(9);
+		Assert.Equal("1:05", UIController.Instance.missionTime.text);
+		Host.Run(21);
 		Assert.Equal("45", UIController.Instance.missionTime.text);
 		Host.Run(46);
 		Assert.Equal("", Text);
+		Assert.Null(Mission.CurrentTask);
 		Assert.Equal("", UIController.Instance.missionTime.text);
 		Assert.Empty(Host.errors);
 	}
@@ -226,6 +233,8 @@ public class MissionTests : GameTest
 		Assert.Equal(0, PlayerPrefs.GetInt("Mission_Hunt_taskProgress"));
 		Assert.Equal(0, missions[0].currentTask);
 		Assert.Equal(0, missions[0].tasks[1].progress);
+		Assert.Same(missions[0].tasks[0], Mission.CurrentTask);
+		Assert.Equal("A", Text);
 		Assert.Empty(Host.errors);
 	}
 
