@@ -50,8 +50,8 @@ public class DatastoreExample : MonoBehaviour
 	{
 		charText.text += ok ? "Загружены данные по Crosspromo и Youtube\n" : "Не загружены данные по Crosspromo и Youtube\n";
 		adsLoaded = true;
-		// Hides the panel without checking balanceLoaded, unlike OnLoad.
-		loadingPanel.SetActive(false);
+		if(balanceLoaded)
+			loadingPanel.SetActive(false);
 	}
 		
 	void OnLoad(string id, bool succsess)

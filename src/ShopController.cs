@@ -27,7 +27,7 @@ public class ShopController : MonoBehaviour
     public Tab[] tabs;
     public BuyTabScreen buyTabScreen;
 
-    private int currentTab = -1;
+    private int currentTab = -1, previousTab = -1;
 
     void Start()
     {
@@ -53,7 +53,11 @@ public class ShopController : MonoBehaviour
     /// </summary>
     public void SelectTab(int index)
     {
-        int previousTab = currentTab;
+        if (index != currentTab)
+        {
+            previousTab = currentTab;
+            if (buyTabScreen != null) buyTabScreen.gameObject.SetActive(false);
+        }
         if (currentTab >= 0)
         {
             tabs[currentTab].panel.OnClose();

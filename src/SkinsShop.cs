@@ -184,9 +184,7 @@ public class SkinsShop : ShopPanel
         {
             item.stateText.text = "Select";
         }
-        // Labels use index even when the purchase failed, so the clicked slot is shown as
-        // selected.
-        skinsItems[index].stateText.text = "Selected";
+        skinsItems[selectedSkin].stateText.text = "Selected";
     }
 
     public override void OnOpen()

@@ -176,6 +176,7 @@ public class ShopTests : GameTest, System.IDisposable
 		Assert.Equal("300", slots[2].priceText.text);
 		slots[1].Select();
 		Assert.Equal(0, skins.selectedSkin);
+		Assert.Equal("Selected", slots[0].stateText.text);
 		Assert.Equal("Grey", Skin(Player.Instance).sharedMaterial.name);
 		GameCore.GameManager.Instance.AddMoney(150);
 		slots[1].Select();
@@ -256,6 +257,7 @@ public class ShopTests : GameTest, System.IDisposable
 		Click(shop, "Tab2");
 		Assert.True(screen.gameObject.activeSelf);
 		Assert.Equal("500", screen.priceText.text);
+		Click(shop, "Tab2");
 		Click(screen, "CloseTab");
 		Assert.False(screen.gameObject.activeSelf);
 		Assert.True(skins.gameObject.activeSelf);
@@ -263,6 +265,9 @@ public class ShopTests : GameTest, System.IDisposable
 		Click(shop, "Tab2");
 		Click(screen, "BuyTab");
 		Assert.True(screen.gameObject.activeSelf);
+		Click(shop, "Tab1");
+		Assert.False(screen.gameObject.activeSelf);
+		Click(shop, "Tab2");
 		GameCore.GameManager.Instance.AddMoney(600);
 		Click(screen, "BuyTab");
 		Assert.False(screen.gameObject.activeSelf);
@@ -365,7 +370,7 @@ public class ShopTests : GameTest, System.IDisposable
 	public void DatastoreScreenShowsThePromoResultAndTheRowsOfItsBook()
 	{
 		Sheets("Demo/characters", "name,age,health\nRex,3,12");
-		DatastoreExample demo = null;
+		DatastoreExample demo = null, blank = null;
 		Host.RegisterScene(0, () => { });
 		Load(() =>
 		{
@@ -373,11 +378,13 @@ public class ShopTests : GameTest, System.IDisposable
 			Set(demo, "loadingPanel", Object("Loading", demo.transform));
 			Set(demo, "charText", Text("Text", demo.transform));
 			Set(demo, "bookId", "Demo");
+			Set(blank = UnityEngine.Object.Instantiate(demo), "bookId", "None");
 		});
 		Host.Step(1);
 		var text = demo.GetComponentInChildren<Text>();
 		Assert.Equal("Загрузка данных..\nНе загружены данные по Crosspromo и Youtube\n<color=red>Облако недоступно</color>\nЗагружены данные из <b>файла</b>\n0 - Rex (3) <color=red>12</color>\n", text.text);
 		Assert.False(demo.transform.GetChild(0).gameObject.activeSelf);
+		Assert.True(blank.transform.GetChild(0).gameObject.activeSelf);
 		demo.Reward();
 		Assert.Equal("Reward\n", text.text);
 		demo.Restart();
