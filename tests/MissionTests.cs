@@ -18,13 +18,14 @@ public class MissionTests : GameTest
 	void Play(int age, Func<Mission[]> build)
 	{
 		PlayerPrefs.SetInt("MissionsMode", 1);
+		var meat = GameScene.FoodPrefab().gameObject;
 		Load(() =>
 		{
 			var canvas = GameScene.Object("Canvas").transform;
 			GameScene.GameManager(canvas);
 			GameScene.UIController(canvas);
 			player = GameScene.Player(canvas);
-			UnityEngine.Object.Instantiate(GameScene.FoodPrefab().gameObject, new Vector3(0, 0, 1.5f), Quaternion.identity).tag = "food";
+			UnityEngine.Object.Instantiate(meat, new Vector3(0, 0, 1.5f), Quaternion.identity).tag = "food";
 			if (age >= 0)
 			{
 				var ages = GameScene.Ability<AgeAbility>(player);
