@@ -118,13 +118,13 @@ public class GamePrefabs : MonoBehaviour
 
             if (spawned[checkIndex].go == null)
             {
+                usefulPoints.Add(spawned[checkIndex].point);
                 if (keepCount)
                 {
-                    // The respawn happens before the freed point is returned, so it never reuses
-                    // that same point.
-                    SpawnItem(usefulPoints.RandomItem());
+                    // The freed point is last in the pool and the draw leaves the last out, so the
+                    // respawn takes the freed point only when no other is free.
+                    SpawnItem(usefulPoints[UnityEngine.Random.Range(0, usefulPoints.Count - 1)]);
                 }
-                usefulPoints.Add(spawned[checkIndex].point);
 
                 spawned.RemoveAt(checkIndex);
                 // Stepping back keeps the index valid after RemoveAt.

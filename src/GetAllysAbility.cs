@@ -144,6 +144,10 @@ public class GetAllysAbility : ActiveAbility
 
 	public override void UncheckItem(GameObject item)
 	{
-		RemoveActivator(item);
+		var ally = item.GetComponent<Animal>();
+		if (ally != null)
+		{
+			RemoveActivator(ally.GetAbility<AllyAbility>());
+		}
 	}
 }

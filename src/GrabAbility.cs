@@ -70,12 +70,14 @@ public class GrabAbility : ActiveAbility
 				buttonImage.sprite = grabSprite;
 				if (makeChildAbility != null)
 				{
+					childs.RemoveAll(c => c == null || !c.gameObject.activeSelf);
 					if (childs.Count > 0)
 					{
 						// With children in range, releasing feeds them: the food is sent far below
 						// the map and Fed is called.
 						foodInMouth.transform.position = Vector3.down * 9999;
 						makeChildAbility.Fed();
+						triggerCollider.PseudoOnTriggerExit(foodInMouth.GetComponentInChildren<Collider>());
 					}
 				}
 			}

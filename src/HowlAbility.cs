@@ -14,6 +14,8 @@ public class HowlAbility : ActiveAbility
 		base.AbilityStart ();
 		endurance = GetAbility<Endurance>();
 		move = GetAbility<MoveAbility>();
+		// Like jumping, howling needs no outside trigger: the ability is its own activator.
+		AddActivator (this);
 	}
 
 	public override void Act ()

@@ -87,7 +87,7 @@ public class MakeChildAbility : ActiveAbility
 		// player is pushed out along the same line.
 		if(distance.sqrMagnitude < 12 * 12)
 		{
-			Player.Instance.transform.position = ally.animal.transform.position - distance.normalized * 12;
+			Player.Instance.transform.position = ally.animal.transform.position + distance.normalized * 12;
 		}
 		// Adding itself keeps the ability active for the whole coroutine, even if the home trigger
 		// is left.

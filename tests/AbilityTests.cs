@@ -309,14 +309,15 @@ public class AbilityTests : GameTest
 		for (int i = 0; i < 3; i++)
 		{
 			Assert.True(make.childsTimerBar.gameObject.activeSelf);
-			meat = Meat(new Vector3(3, 0, 1.5f));
-			Host.Step();
 			grab.Act();
 			Host.Step();
 			Assert.Same(grab.feedSprite, grab.buttonImage.sprite);
-			meat = grab.foodInMouth;
+			Assert.Same(meat, grab.foodInMouth);
 			grab.Act();
 			Assert.Equal(-9999, meat.transform.position.y);
+			Assert.False(grab.button.gameObject.activeSelf);
+			meat = Meat(new Vector3(3, 0, 1.5f));
+			Host.Step();
 		}
 		Assert.False(make.childsTimerBar.gameObject.activeSelf);
 		Assert.Empty(Host.errors);
@@ -333,7 +334,6 @@ public class AbilityTests : GameTest
 			jump = AbilityWithButton<JumpAbility>(p, c);
 			jump.perLevelMultiplier = new[] { 1, 1.5f };
 			howl = AbilityWithButton<HowlAbility>(p, c);
-			howl.disableButtonOnDeactivate = howl.changeInteractableValue = false;
 			cd = GameScene.Add<btnCd>("Cd", howl.button.transform);
 			cd.gameObject.AddComponent<Image>();
 			howl.button.onClick.AddListener(() => cd.SetTimer(30));
@@ -341,6 +341,7 @@ public class AbilityTests : GameTest
 		});
 		var e = p.GetAbility<Endurance>();
 		Host.Step();
+		Assert.True(howl.button.gameObject.activeSelf);
 		jump.button.onClick.Invoke();
 		Assert.Equal(90, e.Value);
 		Assert.Equal(new Vector3(0, 5, 3), p.rb.velocity);

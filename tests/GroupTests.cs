@@ -156,6 +156,12 @@ public class GroupTests : GameTest
 		Scene(TaskType.GetAllyToAGroup, c => bot = Bot("Doe", new Vector3(0, 0, 2.5f), null, typeof(AllyAbility)));
 		Host.Step(2);
 		var doe = bot.GetAbility<AllyAbility>();
+		bot.transform.position = Vector3.right * 85;
+		Host.Step();
+		group.button.onClick.Invoke();
+		Assert.False(doe.isAlly);
+		bot.transform.position = new Vector3(0, 0, 2.5f);
+		Host.Step();
 		group.button.onClick.Invoke();
 		Assert.True(doe.isAlly);
 		Assert.Equal(player.transform, doe.GetAbility<PathFindAbility>().target);
@@ -179,6 +185,7 @@ public class GroupTests : GameTest
 	public void AtHomeWithAFemaleTheBreedButtonMakesYoungThatGrowWhenFedThreeTimesAndStayGrown()
 	{
 		Breed(TaskType.MakeAChild);
+		Assert.Equal(new Vector3(0, 0, -10.5f), player.transform.position);
 		Assert.True(breed.effectCamera.activeSelf);
 		Assert.False(breed.button.gameObject.activeSelf);
 		Host.Run(3.1f);
@@ -199,6 +206,8 @@ public class GroupTests : GameTest
 		Assert.All(young, y => Assert.False(y.gameObject.activeSelf));
 		Assert.All(young, y => Assert.Equal(Vector3.one, y.animal.transform.localScale));
 		Assert.Equal(2, PlayerPrefs.GetInt("grownChildsCount"));
+		Feed(1);
+		Assert.Equal(0, Object.FindObjectsOfType<Food>()[0].transform.position.y);
 		var at = young[1].animal.transform.position;
 		SceneManager.LoadScene(GameScene.Index);
 		Host.Step(1);
@@ -261,20 +270,23 @@ public class GroupTests : GameTest
 	[Fact]
 	public void WorldItemsAreSpawnedAndRespawnedAndABossIsSpecialFood()
 	{
-		GamePrefabs.GameItem meat = null;
+		GamePrefabs.GameItem meat = null, bone = null;
 		Scene(TaskType.Eat, c =>
 		{
 			var points = GameScene.Object("MeatPoints");
 			for (int i = 0; i < 3; i++) GameScene.Object("Point", points.transform, new Vector3(20 + 5 * i, 0.5f, 0));
 			prefabs.items.Add(meat = new GamePrefabs.GameItem { name = "Meat", tag = "food", items = new[] { GameScene.FoodPrefab().gameObject }, pointsContainer = points.transform, spawnAll = false, spawnCount = 2, keepCount = true });
 			Bot("Bear", new Vector3(0, 0, 2.5f), null, typeof(BossAbility)).tag = "food";
+			(bone = GameScene.Prefabs(("food", GameScene.FoodPrefab("Bone").gameObject, new[] { new Vector3(-20, 0.5f, 0) })).items[0]).keepCount = true;
 		});
 		Host.Step(2);
 		Assert.Equal(2, meat.container.childCount);
 		Assert.All(meat.container.Childs(), m => Assert.Equal("food", m.tag));
 		var free = 75 - meat.container.GetChild(0).position.x - meat.container.GetChild(1).position.x;
 		Object.Destroy(meat.container.GetChild(1).gameObject);
+		Object.Destroy(bone.container.GetChild(0).gameObject);
 		Host.Step(3);
+		Assert.Equal(1, bone.container.childCount);
 		Assert.Equal(2, meat.container.childCount);
 		Assert.Equal(free, meat.container.GetChild(1).position.x);
 		player.GetAbility<EatAbility>().button.onClick.Invoke();
