@@ -35,6 +35,7 @@ public class CameraRig : MonoBehaviour
             // Euler angles wrap at 360; when one side is past 180 and the other not, 360 is added
             // so the blend does not sweep through the long way round.
             if (rigReplacer.eulerAngles.x < 180 && originRotation.x > 180) xRotation = Mathf.Lerp(rigReplacer.eulerAngles.x + 360, originRotation.x, 0.5f);
+            if (rigReplacer.eulerAngles.x > 180 && originRotation.x < 180) xRotation = Mathf.Lerp(rigReplacer.eulerAngles.x, originRotation.x + 360, 0.5f);
             Quaternion rotation = Quaternion.Euler(rigReplacer.eulerAngles.Y(xRotation));
             transform.rotation = rotation;
         }

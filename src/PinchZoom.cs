@@ -50,7 +50,7 @@ public class PinchZoom : MonoBehaviour
 
             // Change the orthographic size based on the change in distance between the touches.
 
-            mapCamera.orthographicSize -= deltaMagnitudeDiff * orthoZoomSpeed;
+            mapCamera.orthographicSize += deltaMagnitudeDiff * orthoZoomSpeed;
             // Keep the orthographic size within the zoom limits.
             if (mapCamera.orthographicSize > maxZoom)
                 mapCamera.orthographicSize = maxZoom;

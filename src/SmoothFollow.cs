@@ -80,6 +80,9 @@ public class SmoothFollow : MonoBehaviour
 
 	public void UpdateMaterials()
 	{
+		materials.Clear();
+		foreach(Renderer r in transparentRenderers)
+			materials.AddRange(r.materials);
 	}
 
 	/// <summary>
@@ -109,5 +112,11 @@ public class SmoothFollow : MonoBehaviour
 
 	void SetTransparency(float transparency)
 	{
+		foreach(Material m in materials)
+		{
+			Color c = m.color;
+			c.a = transparency;
+			m.color = c;
+		}
 	}
 }

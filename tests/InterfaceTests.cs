@@ -162,13 +162,13 @@ public class InterfaceTests : GameTest
 		}
 		Touch(new Vector2(2, 1));
 		Near(new Vector3(-10, 0, -5), cam.transform.position);
-		Touch(Vector2.zero, new Vector2(20, 0));
-		Assert.Equal(20, cam.orthographicSize);
 		Touch(Vector2.zero, new Vector2(-20, 0));
+		Assert.Equal(20, cam.orthographicSize);
+		Touch(Vector2.zero, new Vector2(20, 0));
 		Assert.Equal(10, cam.orthographicSize);
 		Touch(new Vector2(2, 1));
 		Near(new Vector3(-15, 0, -7.5f), cam.transform.position);
-		Touch(Vector2.zero, new Vector2(-20, 0));
+		Touch(Vector2.zero, new Vector2(20, 0));
 		Assert.Equal(7, cam.orthographicSize);
 	}
 
@@ -190,16 +190,20 @@ public class InterfaceTests : GameTest
 		Near(player.TransformPoint(new Vector3(0, 3, -5)), rig.transform.position);
 		Near(new Vector3(30, 90, 0), rig.transform.eulerAngles);
 		Near(Vector3.right, up.transform.forward);
+		player.eulerAngles = new Vector3(-30, 90, 0);
+		Host.Step();
+		Near(new Vector3(5, 90, 0), rig.transform.eulerAngles);
 		rig.hardRig = true;
 		Host.Step();
-		Near(new Vector3(40, 90, 0), rig.transform.eulerAngles);
+		Near(new Vector3(350, 90, 0), rig.transform.eulerAngles);
 		Assert.Empty(Host.errors);
 	}
 
 	[Fact]
 	public void SmoothFollowDampsTowardsTheTargetAndStopsShortOfAWall()
 	{
-		var f = Scene(() => GameScene.Add<SmoothFollow>("Camera", null, new Vector3(0, 2, 0)));
+		var f = Scene(() => { var s = GameScene.Add<SmoothFollow>("Camera", null, new Vector3(0, 2, 0)); s.transparentRenderers = new Renderer[] { GameScene.Add<MeshRenderer>("Body") }; return s; });
+		f.transparencyByDistanceCurve = AnimationCurve.Linear(0, 0, 1, 1);
 		f.wallClipStartPos = GameScene.Object("Head", null, new Vector3(0, 2, 0)).transform;
 		f.target = GameScene.Object("Target", null, new Vector3(0, 2, -10)).transform;
 		f.positionDamping = 5;
@@ -212,6 +216,7 @@ public class InterfaceTests : GameTest
 		f.useWallClip = true;
 		Host.Run(3);
 		Near(new Vector3(0, 2, -2.7f), f.transform.position);
+		Assert.Equal(0.27f, f.transparentRenderers[0].material.color.a, 2);
 	}
 
 	[Fact]
