@@ -50,12 +50,14 @@ public class ChildAbility : Ability
 	}
 
 	/// <summary>
-	/// Full size, and no longer a young one: the ability is switched off.
+	/// Full size, and no longer a young one: the ability is switched off, and it no longer keeps
+	/// the parent from breeding.
 	/// </summary>
 	public void GrowUp()
 	{
 		animal.transform.localScale = Vector3.one;
 		AddDeactivator(this);
+		parent.RemoveDeactivator(this);
 		gameObject.SetActive(false);
 	}
 }

@@ -134,7 +134,10 @@ public class EatAbility : ActiveAbility
 			}
 
 			// After losing the current food, take the first remaining contact that qualifies, so
-			// eating can move on to it.
+			// eating can move on to it. Another item leaving keeps the current food.
+			if (food != null)
+				return;
+
 			foreach (var t in trigger.collidedObjects)
 			{
 				if (t != null)

@@ -106,7 +106,9 @@ public class Food : MonoBehaviour
                 }
                 else
                 {
-                    // Infinite food resets and regrows to full size.
+                    // Infinite food resets and regrows to full size; the share is taken against the
+                    // reset, so the finishing bite still counts what was left.
+                    lastProgress -= 1;
                     progress = 0;
                 }
             }

@@ -16,7 +16,7 @@ public class GrabAbility : ActiveAbility
 	EatAbility eatAbility;
 	AttackAbility attackAbility;
 	MakeChildAbility makeChildAbility;
-	List<ChildAbility> childs;
+	List<ChildAbility> childs = new List<ChildAbility>();
 	Food food;
 	public Food foodInMouth;
 
@@ -137,9 +137,9 @@ public class GrabAbility : ActiveAbility
 			if (ally != null)
 			{
 				var child = ally.GetAbility<ChildAbility>();
-				if (child != null && child.gameObject.activeSelf)
+				if (child != null && child.gameObject.activeSelf && !childs.Contains(child))
 				{
-					// Only children whose object is active are tracked.
+					// Only children whose object is active are tracked, each once.
 					childs.Add(child);
 				}
 			}

@@ -74,7 +74,8 @@ public class MakeChildAbility : ActiveAbility
 		base.Act();
 		// The first activator is expected to be the home object added by CheckItem.
 		home = (activators[0] as GameObject).transform;
-		AllyAbility ally = getAllysAbility.allies.RandomItem();
+		// The mother is drawn from the females that CheckItem counts: active and not young ones.
+		AllyAbility ally = getAllysAbility.allies.FindAll(a => a.gameObject.activeSelf && a.GetAbility<ChildAbility>() == null).RandomItem();
 		if(ally == null || home == null)
 		{
 			ClearActivators();

@@ -175,7 +175,8 @@ public class MissionManager : MonoBehaviour
 
         PlayerPrefs.SetInt("generateMissions", 0);
 
-        tasksController.Active = false;
+        if (tasksController)
+            tasksController.Active = false;
 
         currentMission.Initialize();
 
@@ -209,7 +210,8 @@ public class MissionManager : MonoBehaviour
 
         PlayerPrefs.SetInt("generateMissions", 0);
 
-        tasksController.Active = false;
+        if (tasksController)
+            tasksController.Active = false;
 
         currentMission.Restart();
 

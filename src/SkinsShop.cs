@@ -148,12 +148,13 @@ public class SkinsShop : ShopPanel
                 skinsItems[i].mannequin.mainCustomize.SetCustom(i);
             }
             
-            SelectSkin(customize.selected);
             // Every ShopItem under GameManager except the skin slots, so other panels' mannequins
             // mirror this skin.
             otherItems = new List<ShopItem>(GameManager.Instance.GetComponentsInChildren<ShopItem>(true));
 
             otherItems.RemoveAll((o) => skinsItems.Contains(o));
+            // After the rebuild, so the mirrors are collected from this list and not the inspector's.
+            SelectSkin(customize.selected);
             initialized = true;
         }
     }

@@ -213,11 +213,13 @@ public class AbilityTests : GameTest
 		});
 		var eat = p.GetAbility<EatAbility>();
 		bot.GetAbility<Health>().Value = 50;
+		p.GetAbility<Health>().Value = 50;
 		Host.Step();
 		eat.Act();
 		bot.Act();
 		Host.Run(1.5f);
 		Assert.Equal(20, GameManager.Instance.Money);
+		Assert.Equal(65, p.GetAbility<Health>().Value, 2);
 		Assert.True(meat != null && meat.progress < 0.2f);
 		Assert.Same(meat, eat.food);
 		Assert.False(eat.isEating);
@@ -283,6 +285,7 @@ public class AbilityTests : GameTest
 			make = AbilityWithButton<MakeChildAbility>(p, c);
 			make.triggerCollider = t;
 			make.childsTimerBar = GameScene.Add<StatBar>("ChildsTimer", c);
+			t.transform.localPosition = new Vector3(0, 1.05f, 1); // at the mouth, clear of the ground
 			big = Meat(new Vector3(0, 0, 1.5f), "food", 3);
 		});
 		attack.AddActivator(p);
@@ -305,7 +308,16 @@ public class AbilityTests : GameTest
 		Host.Step();
 		Assert.Null(meat.transform.parent);
 		Assert.True(attack.active);
-		Host.Hold(() => GameScene.Ability<ChildAbility>(GameScene.Creature<Animal>("Cub", new Vector3(2, 0, 1))).transform.parent.tag = "ally");
+		ChildAbility cub = null;
+		Host.Hold(() =>
+		{
+			cub = GameScene.Ability<ChildAbility>(GameScene.Creature<Animal>("Cub", new Vector3(2, 0, 1)));
+			cub.transform.parent.tag = "ally";
+			// A fox that grabs but raises no young ones has the young one in reach too.
+			var fox = GameScene.Creature<Animal>("Fox", new Vector3(1, 0, 0.5f));
+			GameScene.Ability<AttackAbility>(fox);
+			GameScene.Ability<GrabAbility>(fox).triggerCollider = GameScene.Trigger(fox);
+		});
 		for (int i = 0; i < 3; i++)
 		{
 			Assert.True(make.childsTimerBar.gameObject.activeSelf);
@@ -320,6 +332,12 @@ public class AbilityTests : GameTest
 			Host.Step();
 		}
 		Assert.False(make.childsTimerBar.gameObject.activeSelf);
+		cub.animal.transform.position = new Vector3(60, 0, 0);
+		Host.Step();
+		grab.Act();
+		Host.Step();
+		grab.Act();
+		Assert.NotEqual(-9999, meat.transform.position.y);
 		Assert.Empty(Host.errors);
 	}
 

@@ -80,10 +80,11 @@ public class GroupTests : GameTest
 		return bot;
 	}
 
-	/// <summary>A saved female ally, home in reach, three pieces of meat away; the breed button pressed.</summary>
-	void Breed(TaskType task)
+	/// <summary>A saved female ally (and grown young ones), home in reach, three pieces of meat away; the breed button pressed.</summary>
+	void Breed(TaskType task, int grownYoung = 0)
 	{
-		PlayerPrefs.SetInt("alliesCount", 1);
+		PlayerPrefs.SetInt("alliesCount", 1 + grownYoung);
+		PlayerPrefs.SetInt("childsCount", grownYoung);
 		Scene(task, c =>
 		{
 			var home = GameScene.Object("Home", null, new Vector3(0, 0, 1.5f));
@@ -208,6 +209,7 @@ public class GroupTests : GameTest
 		Assert.True(young[0].gameObject.activeSelf);
 		Feed(1);
 		Assert.All(young, y => Assert.False(y.gameObject.activeSelf));
+		Assert.Empty(breed.deactivators);
 		Assert.All(young, y => Assert.Equal(Vector3.one, y.animal.transform.localScale));
 		Assert.Equal(2, PlayerPrefs.GetInt("grownChildsCount"));
 		Feed(1);
@@ -218,6 +220,16 @@ public class GroupTests : GameTest
 		var grown = Array.FindAll(Object.FindObjectsOfType<Bot>(), b => b.name == "Cub(Clone)");
 		Assert.Equal(2, grown.Length);
 		Assert.Contains(grown, b => b.transform.position == at && b.transform.localScale == Vector3.one);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheMotherIsAFemaleOfTheGroupNotAGrownYoungOne()
+	{
+		Breed(TaskType.MakeAChild, 1);
+		Host.Run(6.1f);
+		Assert.Equal("Cub(Clone)", Assert.Single(group.allies).animal.name);
+		Assert.Equal(100, GameManager.Instance.Money);
 		Assert.Empty(Host.errors);
 	}
 

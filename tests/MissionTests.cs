@@ -84,6 +84,9 @@ public class MissionTests : GameTest
 		Assert.Equal(5, PlayerPrefs.GetInt("Mission_Young_difficulty"));
 		Assert.Same(young, MissionManager.Instance.currentMission);
 		Assert.Equal(3, young.tasks[0].neededProgress);
+		MissionManager.Instance.tasksController = null;
+		age.Grow();
+		Assert.Equal("Grow up", Text);
 		Assert.Empty(Host.errors);
 	}
 
