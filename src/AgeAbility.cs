@@ -70,7 +70,7 @@ public class AgeAbility : CustomizeAbillity
 
         // Assigned only after the previous age's list has been read above.
         currentAge = age;
-        GetAbility<CustomizeMaterialAbility>().SetPubl();
+        GetAbility<CustomizeMaterialAbility>().SetCustom();
 
         if (CameraRigAgeScaler.Instance)
         {

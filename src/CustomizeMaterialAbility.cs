@@ -21,12 +21,4 @@ public class CustomizeMaterialAbility : CustomizeAbillity
 			render.material = materials[selected];
 		}
 	}
-
-	/// <summary>
-	/// Re-applies the selected material (AgeAbility calls it after changing the age).
-	/// </summary>
-	public void SetPubl()
-	{
-		Set();
-	}
 }
