@@ -116,7 +116,7 @@ public class BotManager : MonoBehaviour
             // Allies may share a spawn point; RandomizeXZ(2) offsets them so they do not all
             // appear at the same position.
             Transform spawnPoint = allysPoints.RandomItem();
-            GameObject allySpawned = Instantiate(GamePrefabs.Instance.allys.RandomItem(), spawnPoint.position.RandomizeXZ(2), spawnPoint.rotation, botContainer);
+            Instantiate(GamePrefabs.Instance.allys.RandomItem(), spawnPoint.position.RandomizeXZ(2), spawnPoint.rotation, botContainer);
         }
     }
 

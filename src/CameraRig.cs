@@ -28,10 +28,9 @@ public class CameraRig : MonoBehaviour
         }
         else
         {
-            float xRotation;
             // Halfway blend between the current pitch and the starting pitch, which softens the
             // tilt.
-            xRotation = Mathf.Lerp(rigReplacer.eulerAngles.x, originRotation.x, 0.5f);
+            float xRotation = Mathf.Lerp(rigReplacer.eulerAngles.x, originRotation.x, 0.5f);
             // Euler angles wrap at 360; when one side is past 180 and the other not, 360 is added
             // so the blend does not sweep through the long way round.
             if (rigReplacer.eulerAngles.x < 180 && originRotation.x > 180) xRotation = Mathf.Lerp(rigReplacer.eulerAngles.x + 360, originRotation.x, 0.5f);

@@ -45,7 +45,6 @@ public class EatAbility : ActiveAbility
 		if (food != null && isEating)
 		{
 			animal.animator.SetTrigger("eating");
-			float fullness = food.progress;
 			food.transform.position = Vector3.MoveTowards(food.transform.position, this.transform.position, Time.deltaTime * 5);
 			// Asks for up to eatSpeed per second, e.g. 10 * 0.02 s = 0.2 per frame. The restore
 			// below scales by the amount Eat returns, not by the amount asked for.
@@ -60,8 +59,7 @@ public class EatAbility : ActiveAbility
 				}
 				if(satiety != null)
 				{
-					float sati = eatedFullness * food.satietyRestore;
-					satiety.Value += sati;
+					satiety.Value += eatedFullness * food.satietyRestore;
 				}
 			}
 		}

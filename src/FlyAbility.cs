@@ -70,8 +70,7 @@ public class FlyAbility : MoveAbility
 		// Forward speed eases toward its target instead of jumping to it.
 		currentFlySpeed = Mathf.Lerp(currentFlySpeed, moveDirection.z, refreshTime * 4);
 
-		Vector3 moveStep;
-		moveStep = animal.transform.forward.XZ().normalized * currentFlySpeed * moveSpeed;
+		Vector3 moveStep = animal.transform.forward.XZ().normalized * currentFlySpeed * moveSpeed;
 
 		// Full climb input with flySpeed 3 and divider 0.8 gives 3.75 upward.
 		Vector3 flyStep = Vector3.up * moveDirection.y * flySpeed / verticalSpeedDivider;

@@ -30,7 +30,7 @@ public class HowlAbility : ActiveAbility
 		endurance.Value += endurance.maxValue * 0.25f + 0.05f*level;
 		if(particles)
 		{
-			var p = Instantiate(particles, headBone.transform.position, Quaternion.identity) as GameObject;
+			var p = Instantiate(particles, headBone.transform.position, Quaternion.identity);
 			p.transform.SetParent(headBone);
 			Destroy(p, 3f);
 		}

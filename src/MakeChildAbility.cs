@@ -226,7 +226,7 @@ public class MakeChildAbility : ActiveAbility
 
 	private ChildAbility MakeChild(AllyAbility female)
 	{
-		GameObject child = (GameObject)Instantiate(GamePrefabs.Instance.childBot, this.animal.transform.position.RandomizeXZ(3f) + Vector3.up * 0.3f, Quaternion.identity);
+		GameObject child = Instantiate(GamePrefabs.Instance.childBot, this.animal.transform.position.RandomizeXZ(3f) + Vector3.up * 0.3f, Quaternion.identity);
 		Animal a = child.GetComponent<Animal>();
 		ChildAbility ca = a.GetAbility<ChildAbility>();
 		childs.Add(ca);

@@ -19,7 +19,7 @@ public class MissionManager : MonoBehaviour
     public static MissionManager Instance {
 		get {
 			if (instance == null) {
-				instance = FindObjectOfType<MissionManager>() as MissionManager;
+				instance = FindObjectOfType<MissionManager>();
                 
             }
 			return instance;
@@ -200,8 +200,8 @@ public class MissionManager : MonoBehaviour
         // mission being left.
         GameEvents.OnWinLevel -= currentMission.CompleteCurrentTask;
 
-        ((Component)currentMission).gameObject.SetActive(false);
-        ((Component)levels[index]).gameObject.SetActive(true);
+        currentMission.gameObject.SetActive(false);
+        levels[index].gameObject.SetActive(true);
 
         currentMission = levels[index];
         currentLevel = index;

@@ -11,7 +11,7 @@ public class PseudoPhysicsHelper : MonoBehaviour {
 	public static PseudoPhysicsHelper Instance{
 		get{
 			if(instance == null){
-				instance = FindObjectOfType<PseudoPhysicsHelper>() as PseudoPhysicsHelper;
+				instance = FindObjectOfType<PseudoPhysicsHelper>();
 			}
 			return instance;
 		}

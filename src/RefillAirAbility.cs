@@ -17,9 +17,9 @@ public class RefillAirAbility : PassiveAbility
 		base.AbilityStart();
 		this.waterStat = this.GetAbility<WaterStat>();
 		this.trigger.itemCheckers.Add(this);
-		// NameToLayer returns a layer index, compared directly with GameObject.layer. The cast
+		// NameToLayer returns a layer index, compared directly with GameObject.layer. The field
 		// stores the index, not a bit mask.
-		this.waterLayer = (LayerMask)LayerMask.NameToLayer("Water");
+		this.waterLayer = LayerMask.NameToLayer("Water");
 		waterSpray.Stop(true);
 	}
 

@@ -30,7 +30,7 @@ public class SettingsManager : MonoBehaviour
 	public static SettingsManager Instance {
 		get {
 			if (instance == null) {
-				instance = FindObjectOfType<SettingsManager>() as SettingsManager;
+				instance = FindObjectOfType<SettingsManager>();
 				if (instance == null) {
 					instance = new GameObject("SettingsManager", typeof(SettingsManager)).GetComponent<SettingsManager>();
 				}

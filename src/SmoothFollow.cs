@@ -58,10 +58,8 @@ public class SmoothFollow : MonoBehaviour
 			
 			transform.position = targetPos;
 
-			float dist;
-			
 			//find the dist in % for the transparency and make a lerp between wallClipStartPos & target
-			dist = (transform.position - wallClipStartPos.position).magnitude / (wallClipStartPos.position - target.position).magnitude;
+			float dist = (transform.position - wallClipStartPos.position).magnitude / (wallClipStartPos.position - target.position).magnitude;
 
 			SetTransparency(transparencyByDistanceCurve.Evaluate(dist));
 
