@@ -144,7 +144,7 @@ public class AgesShop : ShopPanel
         }
         int nextLevelIndex = selectedAge;
         if (nextLevelIndex >= ageItems.Length - 1)
-            nextLevelIndex =- 1;
+            nextLevelIndex = -1;
         nextLevelIndex++;
         buttonBuy.SetActive(!ageItems[nextLevelIndex].bought);
         buttonGrow.SetActive(ageItems[nextLevelIndex].bought);

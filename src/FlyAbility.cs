@@ -76,7 +76,7 @@ public class FlyAbility : MoveAbility
 		Vector3 flyStep = Vector3.up * moveDirection.y * flySpeed / verticalSpeedDivider;
 		// FlightSpeedAbility.currentSpeed scales the whole velocity, so that ability must be
 		// present.
-		Vector3 clampedSpeed = (moveStep + flyStep) * speedMultiplyer * flightSpeedAbility.currentSpeed;
+		Vector3 flyVelocity = (moveStep + flyStep) * speedMultiplyer * flightSpeedAbility.currentSpeed;
 
 		animal.transform.eulerAngles += Vector3.up * moveDirection.x * rotateSpeed * refreshTime;
 		Vector3 newAngle = animal.transform.eulerAngles;
@@ -93,12 +93,12 @@ public class FlyAbility : MoveAbility
 		Vector3 changedAngle = Vector3.Lerp(newAngle, animal.transform.eulerAngles.Y() - Vector3.right * moveDirection.y * rotateAngles - Vector3.forward * moveDirection.x * rotateAngles, refreshTime * 4);
 		animal.transform.eulerAngles = changedAngle;
 
-		animal.rb.velocity = clampedSpeed;
+		animal.rb.velocity = flyVelocity;
 
 		//чтобы предотвратить вылетание за пределы локации
-		Vector3 height = animal.transform.position;
+		Vector3 position = animal.transform.position;
 		// Caps the height at 74.9.
-		if (height.y > 74.9f)
+		if (position.y > 74.9f)
 		{
 			animal.transform.position = new Vector3(animal.transform.position.x, 74.9f, animal.transform.position.z);
 		}

@@ -128,10 +128,10 @@ public class GetAllysAbility : ActiveAbility
 				var hp = ally.GetAbility<Health>();
 				// A candidate must be on the same side, have an active AllyAbility that is not yet
 				// an ally, and be alive or have no Health.
-				bool spawnDead = hp == null || hp.Value > 0;
+				bool alive = hp == null || hp.Value > 0;
 				if (activeAlly)
 				{
-					if (spawnDead)
+					if (alive)
 					{
 						AddActivator(allyAbility);
 						return true;

@@ -103,9 +103,9 @@ public class MakeChildAbility : ActiveAbility
 			bool femalesExistsAndNoChilds = false;
 			foreach(AllyAbility a in getAllysAbility.allies)
 			{
-				AllyAbility mia = a.GetAbility<AllyAbility>();
+				AllyAbility allyAbility = a.GetAbility<AllyAbility>();
 				ChildAbility child = a.GetAbility<ChildAbility>();
-				if(mia == null || mia.gameObject.activeSelf == false || child != null ) continue;
+				if(allyAbility == null || allyAbility.gameObject.activeSelf == false || child != null ) continue;
 				femalesExistsAndNoChilds = true;
 				break;
 			}
@@ -152,8 +152,8 @@ public class MakeChildAbility : ActiveAbility
 
 		// Integer Random.Range excludes the upper bound, and the loop makes one more than drawn.
 		// With childsPerBirth 3 this gives 2 or 3 children.
-		int childsCount = Random.Range(1, this.childsPerBirth);
-		for(int i = 0; i < childsCount + 1; i++)
+		int drawnCount = Random.Range(1, this.childsPerBirth);
+		for(int i = 0; i < drawnCount + 1; i++)
 			MakeChild(female);
 		if(female != null)
 		{

@@ -102,9 +102,9 @@ public class TasksController : MonoBehaviour
 	void UpdateTimeOnGUI()
 	{
 		// Remaining seconds: 75 shows "1:15", 45 shows "45".
-		var mins = (int) (taskStartTime + currentTask.flashTaskTime - Time.time);
-		var minutes = mins/60;
-		UIController.Instance.missionTime.text = minutes <= 0 ? (mins % 60).ToString() 
-										: minutes.ToString() + ":" + (mins % 60).ToString("00");     
+		var seconds = (int) (taskStartTime + currentTask.flashTaskTime - Time.time);
+		var minutes = seconds/60;
+		UIController.Instance.missionTime.text = minutes <= 0 ? (seconds % 60).ToString() 
+										: minutes.ToString() + ":" + (seconds % 60).ToString("00");     
 	}
 }

@@ -54,19 +54,19 @@ public class WallMoveAbility : MoveAbility
         }
 
         Ray downRay = new Ray(transform.position, transform.up * -1);
-        bool result = Physics.Raycast(downRay, out RaycastHit raycastHit, raycastLength, raycastMask, QueryTriggerInteraction.Ignore);
+        bool surfaceBelow = Physics.Raycast(downRay, out RaycastHit belowHit, raycastLength, raycastMask, QueryTriggerInteraction.Ignore);
         Vector3 forwardUsed = transform.forward * (moveDirection.z >= 0 ? 1 : -1);
         Ray forwardRay = new Ray(transform.position, forwardUsed);
-        bool result2 = Physics.Raycast(forwardRay, out RaycastHit raycastHit2, raycastLength, raycastMask, QueryTriggerInteraction.Ignore);
+        bool surfaceAhead = Physics.Raycast(forwardRay, out RaycastHit aheadHit, raycastLength, raycastMask, QueryTriggerInteraction.Ignore);
         // A surface ahead takes priority over the one below, so the animal turns up a wall it
         // walks into.
-        if (result2)
+        if (surfaceAhead)
         {
-            LerpRotate(raycastHit2);
+            LerpRotate(aheadHit);
         }
-        else if (result)
+        else if (surfaceBelow)
         {
-            LerpRotate(raycastHit);
+            LerpRotate(belowHit);
         }
         else
         {
@@ -113,16 +113,16 @@ public class WallMoveAbility : MoveAbility
     {
         // Up and forward are eased toward the surface normal at rates of 8 and 12 per second, so
         // turns are smooth.
-        Vector3 newForward = Vector3.Lerp(animal.transform.up, raycastHit.normal, Time.deltaTime * 8);
+        Vector3 newUp = Vector3.Lerp(animal.transform.up, raycastHit.normal, Time.deltaTime * 8);
         Vector3 lerpForward = Vector3.Lerp(transform.forward, Vector3.Cross(transform.right, raycastHit.normal), Time.deltaTime * 12);
-        animal.transform.LookAt(animal.transform.position + lerpForward, newForward);
+        animal.transform.LookAt(animal.transform.position + lerpForward, newUp);
 
         if (buttonFall != null)
         {
             // The fall-off button appears only on surfaces steeper than fallOffButtonShowAngle
             // from horizontal.
-            float an = Vector3.Angle(raycastHit.normal, Vector3.up);
-            if (an > fallOffButtonShowAngle)
+            float angle = Vector3.Angle(raycastHit.normal, Vector3.up);
+            if (angle > fallOffButtonShowAngle)
             {
                 buttonFall.SetActive(true);
             }
