@@ -83,8 +83,8 @@ public class Task
 		// With a target of 0, the zero-progress check below would complete the task at once.
 		if(neededProgress < 1)
 			neededProgress = 1;
-			// Count 0 with None only shows the task text and checks completion.
-			SetProgress(TaskType.None, 0);
+		// Count 0 with None only shows the task text and checks completion.
+		SetProgress(TaskType.None, 0);
 
 		if (onStart != null) onStart.Invoke();
         
