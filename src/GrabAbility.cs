@@ -16,7 +16,7 @@ public class GrabAbility : ActiveAbility
 	EatAbility eatAbility;
 	AttackAbility attackAbility;
 	MakeChildAbility makeChildAbility;
-	List<ChildAbility> childs = new List<ChildAbility>();
+	List<ChildAbility> childs;
 	Food food;
 	public Food foodInMouth;
 
@@ -29,10 +29,7 @@ public class GrabAbility : ActiveAbility
 		attackAbility = GetAbility<AttackAbility>();
 		triggerCollider.itemCheckers.Add(this);
 		makeChildAbility = GetAbility<MakeChildAbility>();
-		if (makeChildAbility != null)
-		{
-			childs = new List<ChildAbility>();
-		}
+		childs = new List<ChildAbility>();
 	}
 
 	public override void Act()
